@@ -43,7 +43,7 @@ public class BulletChixu : MonoBehaviour
                 // Collects targets first, so the dictionary is not being enumerated while Hit
                 // runs.
                 List<EnemyCharacter> enemys = new List<EnemyCharacter>();
-                foreach (var enemy in IO.characterManager.enemyCharacters.Values)
+                foreach (EnemyCharacter enemy in IO.characterManager.enemyCharacters.Values)
                 {
                     // Measures from the zone's ground point, with y set to 0, within radius 20.
                     if (Vector3.Distance(enemy.transform.position, new Vector3(transform.position.x, 0, transform.position.z)) < 20)

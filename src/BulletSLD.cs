@@ -70,7 +70,7 @@ public class BulletSLD : MonoBehaviour
             else
             {
                 List<EnemyCharacter> enemys = new List<EnemyCharacter>();
-                foreach (var enemy in IO.characterManager.enemyCharacters.Values)
+                foreach (EnemyCharacter enemy in IO.characterManager.enemyCharacters.Values)
                 {
                     if (Vector3.Distance(enemy.transform.position, transform.position) < 12)
                     {

@@ -39,7 +39,7 @@ public class Crystal : MonoBehaviour {
         // and destroy wait 0.2 s in Hide.
         if (currentHp <= 0)
         {
-            Hotfix.IO.panelManager.GetPanelInfo(PanelType.FightUI).container.GetComponent<FightPanel>().guanka.crystal = null;
+            Hotfix.IO.panelManager.GetPanelInfo(PanelType.FightPanel).container.GetComponent<FightPanel>().guanka.crystal = null;
             Invoke("Hide", 0.2f);
         }
         else
@@ -55,6 +55,6 @@ public class Crystal : MonoBehaviour {
         GameObject del = Model.IO.assetManager.LoadGameObject("hedan2", false, true, new AssetType[] { AssetType.Prefab });
         del.transform.position = gameObject.transform.position;
         Destroy(gameObject);
-        Hotfix.IO.panelManager.GetPanelInfo(PanelType.FightUI).container.GetComponent<FightPanel>().AddTimeTask();
+        Hotfix.IO.panelManager.GetPanelInfo(PanelType.FightPanel).container.GetComponent<FightPanel>().AddTimeTask();
     }
 }

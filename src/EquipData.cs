@@ -33,13 +33,13 @@ public class EquipTable
 
     static EquipTable()
     {
-        Create(new EquipData(1, "P导弹装备", 1, SkillType.Missile, new List<int>() { 1, 2, 3 }));
-        Create(new EquipData(2, "X机枪装备", 1, SkillType.Machinegun, new List<int>() { 1, 2, 3 }));
-        Create(new EquipData(3, "手榴弹装备", 1, SkillType.Hegrande, new List<int>() { 1, 2, 3 }));
-        Create(new EquipData(4, "空袭装备", 1, SkillType.AirStrike, new List<int>() { 1, 2, 3 }));
-        Create(new EquipData(5, "火焰装备", 1, SkillType.Fire, new List<int>() { 1, 2, 3 }));
-        Create(new EquipData(6, "X持续装备", 1, SkillType.Carbonize, new List<int>() { 1, 2, 3 }));
-        Create(new EquipData(7, "护盾装备", 1, SkillType.Shield, new List<int>() { 1, 2, 3 }));
+        Create(new EquipData(1, "P导弹装备", 1, SkillType.Baili, new List<int>() { 1, 2, 3 }));
+        Create(new EquipData(2, "X机枪装备", 1, SkillType.Jiqiang, new List<int>() { 1, 2, 3 }));
+        Create(new EquipData(3, "手榴弹装备", 1, SkillType.Shouliudan, new List<int>() { 1, 2, 3 }));
+        Create(new EquipData(4, "空袭装备", 1, SkillType.Kongxi, new List<int>() { 1, 2, 3 }));
+        Create(new EquipData(5, "火焰装备", 1, SkillType.Huoyan, new List<int>() { 1, 2, 3 }));
+        Create(new EquipData(6, "X持续装备", 1, SkillType.Chixu, new List<int>() { 1, 2, 3 }));
+        Create(new EquipData(7, "护盾装备", 1, SkillType.Hudun, new List<int>() { 1, 2, 3 }));
     }
 
     static void Create(EquipData data)

@@ -13,6 +13,6 @@ public class LeavePoint : MonoBehaviour {
     public void Set(Guanka g)
     {
         g.leavePoint = gameObject;
-        Hotfix.IO.panelManager.GetPanelInfo(PanelType.FightUI).container.GetComponent<FightPanel>().CheckLeavePoint();
+        Hotfix.IO.panelManager.GetPanelInfo(PanelType.FightPanel).container.GetComponent<FightPanel>().CheckLeavePoint();
     }
 }

@@ -242,7 +242,7 @@ public class MainPanel : MonoBehaviour
 
     public void OnArmsShopBtn()
     {
-        Hotfix.IO.panelManager.OpenPanel(PanelType.ArmShopPanel);
+        Hotfix.IO.panelManager.OpenPanel(PanelType.ArmsShopPanel);
     }
     public void OnFightBtn()
     {

@@ -19,7 +19,7 @@ public class PlayerCharacter : CharacterBase<TankData>
     private void Awake()
     {
         // The Fight panel must already be open when this player is created.
-        joystack = Hotfix.IO.panelManager.GetPanelInfo(PanelType.Fight).container.GetComponent<FightPanel>().joystack;
+        joystack = Hotfix.IO.panelManager.GetPanelInfo(PanelType.FightPanel).container.GetComponent<FightPanel>().joystack;
         // Scene objects are wired up after a 2-second delay, presumably once the level has
         // finished loading.
         Invoke("Set", 2f);
@@ -118,7 +118,7 @@ public class PlayerCharacter : CharacterBase<TankData>
 
             crystal = go.AddComponent<Crystal>();
         }
-        crystal.Set(Hotfix.IO.panelManager.GetPanelInfo(PanelType.Fight).container.GetComponent<FightPanel>().guanka);
+        crystal.Set(Hotfix.IO.panelManager.GetPanelInfo(PanelType.FightPanel).container.GetComponent<FightPanel>().guanka);
     }
     void SetLeavePoint()
     {
@@ -131,7 +131,7 @@ public class PlayerCharacter : CharacterBase<TankData>
 
             lp = go.AddComponent<LeavePoint>();
         }
-        lp.Set(Hotfix.IO.panelManager.GetPanelInfo(PanelType.Fight).container.GetComponent<FightPanel>().guanka);
+        lp.Set(Hotfix.IO.panelManager.GetPanelInfo(PanelType.FightPanel).container.GetComponent<FightPanel>().guanka);
     }
 
     public override void InitCharacter(TankData data)
@@ -188,7 +188,7 @@ public class PlayerCharacter : CharacterBase<TankData>
                     else
                     {
                         Hotfix.IO.audioManager.PlayAudio("kaihuo", true, Model.IO.audioSource);
-                        Hotfix.IO.panelManager.OpenPanel(PanelType.Task).container.GetComponent<TaskPanel>().InitPanel(false, null);
+                        Hotfix.IO.panelManager.OpenPanel(PanelType.TaskPanel).container.GetComponent<TaskPanel>().InitPanel(false, null);
                     }
                 });
 

@@ -9,7 +9,7 @@ public class Skill// 父类
     public string name;
     public int level;
     public SkillAreaType areaType;
-    public double cd;
+    public float cd;
     public int damage;
     public int defense;
     public int radius;

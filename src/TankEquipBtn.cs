@@ -36,7 +36,7 @@ public class TankEquipBtn : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
     {
         amountText.text = amount.ToString();
         GameUtil.SetBackground(data.id.ToString(), icon, AssetType.Icon);
-        var panelInfo = Hotfix.IO.panelManager.GetPanelInfo(PanelType.ReFactory);
+        var panelInfo = Hotfix.IO.panelManager.GetPanelInfo(PanelType.TankFactoryPanel);
         TankFactoryPanel panel = panelInfo.container.GetComponent<TankFactoryPanel>();
         // Greyed and disabled when this tank forbids the part or the selected slot does not accept
         // it.
@@ -73,7 +73,7 @@ public class TankEquipBtn : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
     /// </summary>
     public void OnEquip()
     {
-        var panelInfo = Hotfix.IO.panelManager.GetPanelInfo(PanelType.ReFactory);
+        var panelInfo = Hotfix.IO.panelManager.GetPanelInfo(PanelType.TankFactoryPanel);
         TankFactoryPanel panel = panelInfo.container.GetComponent<TankFactoryPanel>();
 
         if (panel.current == null)
@@ -174,7 +174,7 @@ public class TankEquipBtn : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
         {
             return;
         }
-        var panelInfo = Hotfix.IO.panelManager.GetPanelInfo(PanelType.ReFactory);
+        var panelInfo = Hotfix.IO.panelManager.GetPanelInfo(PanelType.TankFactoryPanel);
         TankFactoryPanel panel = panelInfo.container.GetComponent<TankFactoryPanel>();
         //将Touch位置(屏幕坐标系) 转换为相对于Canvas(本地坐标系)的位置
 

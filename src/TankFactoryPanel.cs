@@ -504,6 +504,6 @@ public class TankFactoryPanel : MonoBehaviour
     /// </summary>
     public void OnHidePanel()
     {
-        panelManager.ClearPanel(PanelType.TankFactory);
+        panelManager.ClearPanel(PanelType.TankFactoryPanel);
     }
 }

@@ -36,7 +36,7 @@ public class TankItemBtn : MonoBehaviour
     public void InitRefresh()
     {
         //获得工厂界面
-        TankFactoryPanel tankFactoryPanel = panelManager.GetPanelInfo(PanelType.TankFactory).container.GetComponent<TankFactoryPanel>();
+        TankFactoryPanel tankFactoryPanel = panelManager.GetPanelInfo(PanelType.TankFactoryPanel).container.GetComponent<TankFactoryPanel>();
         GameUtil.SetBackground($"{data.id}", image, AssetType.TankIcon);
         
         nameText.text = $"{data.name}";
@@ -74,7 +74,7 @@ public class TankItemBtn : MonoBehaviour
     {
         if (UserData.tankDict.ContainsKey(data.id.ToString()))
         {
-            panelManager.GetPanelInfo(PanelType.TankFactory).container.GetComponent<TankFactoryPanel>().SelectTankData(data);
+            panelManager.GetPanelInfo(PanelType.TankFactoryPanel).container.GetComponent<TankFactoryPanel>().SelectTankData(data);
         }
         else
         {

@@ -38,7 +38,7 @@ public class TaskPanel : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        panelManager.ClearPanel(PanelType.Joystick);
+        panelManager.ClearPanel(PanelType.FightPanel);
     }
     /// <summary>
     /// starList and textList may only be null on a loss; a win indexes three entries of each.
@@ -87,11 +87,11 @@ public class TaskPanel : MonoBehaviour
         {
             characterManager.playerCharacters.Clear();
             characterManager.enemyCharacters.Clear();
-            panelManager.ClearPanel(PanelType.TankHp);
-            panelManager.ClearPanel(PanelType.Joystick);
-            panelManager.ClearPanel(PanelType.Bullet);
-            panelManager.OpenPanel(PanelType.Main);
-            panelManager.ClearPanel(PanelType.Task);
+            panelManager.ClearPanel(PanelType.MiniMapPanel);
+            panelManager.ClearPanel(PanelType.FightPanel);
+            panelManager.ClearPanel(PanelType.SkillPanel);
+            panelManager.OpenPanel(PanelType.MainPanel);
+            panelManager.ClearPanel(PanelType.TaskPanel);
         });
     }
     public void OnAgain()
@@ -103,12 +103,12 @@ public class TaskPanel : MonoBehaviour
         {
             characterManager.playerCharacters.Clear();
             characterManager.enemyCharacters.Clear();
-            panelManager.ClearPanel(PanelType.TankHp);
-            panelManager.ClearPanel(PanelType.Joystick);
-            panelManager.ClearPanel(PanelType.Bullet);
-            // Closes and then reopens the joystick, so the new level gets a fresh one.
-            panelManager.OpenPanel(PanelType.Joystick);
-            panelManager.ClearPanel(PanelType.Task);
+            panelManager.ClearPanel(PanelType.MiniMapPanel);
+            panelManager.ClearPanel(PanelType.FightPanel);
+            panelManager.ClearPanel(PanelType.SkillPanel);
+            // Closes and then reopens the fight panel, so the new level gets a fresh one.
+            panelManager.OpenPanel(PanelType.FightPanel);
+            panelManager.ClearPanel(PanelType.TaskPanel);
         });
     }
 }

@@ -1,0 +1,23 @@
+public enum CommandVarietyType
+{
+}
+
+public enum CVType
+{
+    man,
+}
+
+public enum LanguageType
+{
+    ch,
+}
+
+public enum DisplayModeType
+{
+    xFullScreen,
+}
+
+public enum ResolutionType
+{
+    Ultra,
+}

@@ -23,7 +23,7 @@ namespace UnityEngine
         {
             if (!m_Playing || !collides) return;
             m_Pending += rate * Time.deltaTime;
-            int count = (int)m_Pending;
+            int count = (int)(m_Pending + 1e-4f); // the tolerance absorbs float drift (10/s for 1 s is 10, not 9)
             m_Pending -= count;
             for (int k = 0; k < count; k++)
             {

@@ -24,6 +24,7 @@ namespace UnityEngine
         readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
         internal Renderer owner; // the renderer this copy was made for by Renderer.material
 
+        Material() : this((Shader)null) { } // a material asset loaded from Resources
         public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
         public Material(Material source)
         {

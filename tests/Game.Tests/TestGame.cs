@@ -69,12 +69,12 @@ namespace Game.Tests
         public static void Answer(bool ok)
         {
             TipsWindow tw = Tips().Last();
-            Runtime.Click(Path(tw.transform) + (ok ? "/OK" : "/Cancel"));
+            Runtime.Click(PathOf(tw.transform) + (ok ? "/OK" : "/Cancel"));
         }
 
-        public static string Path(Transform t)
+        public static string PathOf(Transform t)
         {
-            return t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+            return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
         }
 
         /// <summary>

@@ -101,7 +101,23 @@ namespace UnityEngine
         }
 
         // "A/B/C": from an active root named A in the active or DontDestroyOnLoad scene; "Name": first active object so named.
-        public static GameObject FindPath(string path) => SceneManager.FindActive(path, true);
+        // "List/Item[n]/rest": the n-th (from 1) active child named Item, for list items that share one name.
+        public static GameObject FindPath(string path)
+        {
+            int open = path.IndexOf('['), close = path.IndexOf(']'), slash = path.LastIndexOf('/', Math.Max(open, 0));
+            if (open < 0 || close < open || slash < 0) return SceneManager.FindActive(path, true);
+            GameObject list = FindPath(path.Substring(0, slash));
+            string name = path.Substring(slash + 1, open - slash - 1), rest = path.Substring(close + 1).TrimStart('/');
+            int n = int.Parse(path.Substring(open + 1, close - open - 1), CultureInfo.InvariantCulture);
+            if (list == null) return null;
+            foreach (Transform c in list.m_transform)
+                if (c.name == name && c.m_go.activeInHierarchy && --n == 0)
+                {
+                    Transform t = rest == "" ? c : c.Find(rest);
+                    return t != null && t.m_go.activeInHierarchy ? t.m_go : null;
+                }
+            return null;
+        }
 
         public static void Click(string path) { Down(path); Up(); }
 

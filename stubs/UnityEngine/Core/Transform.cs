@@ -108,7 +108,19 @@ namespace UnityEngine
                 return m_parent == null ? m : m_parent.localToWorldMatrix * m;
             }
         }
-        public Matrix4x4 worldToLocalMatrix => localToWorldMatrix.inverse;
+        // Level by level, so a zero scale on one axis (a Vector2 given to localScale) leaves the other axes.
+        public Matrix4x4 worldToLocalMatrix
+        {
+            get
+            {
+                Vector3 s = localScale;
+                Matrix4x4 m = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3(Inv(s.x), Inv(s.y), Inv(s.z)))
+                    * Matrix4x4.TRS(Vector3.zero, Quaternion.Inverse(localRotation), Vector3.one)
+                    * Matrix4x4.TRS(-localPosition, Quaternion.identity, Vector3.one);
+                return m_parent == null ? m : m * m_parent.worldToLocalMatrix;
+            }
+        }
+        static float Inv(float f) => f == 0 ? 0 : 1 / f;
 
         public void Translate(Vector3 translation) => Translate(translation, Space.Self);
         public void Translate(Vector3 translation, Space relativeTo) =>

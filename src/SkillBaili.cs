@@ -35,7 +35,7 @@ public class SkillBaili : MonoBehaviour
             // direction is relative to the screen rather than to the hull or world.
             a -= transform.localRotation.eulerAngles.y;
             a += Camera.main.GetComponent<SmoothFoolow3D>().angleX;
-            turret.transform.localRotation = Quaternion.Euler(-Vector3.up * a);
+            turret.transform.localRotation = Quaternion.Euler(Vector3.up * a);
         }
     }
 

@@ -108,7 +108,18 @@ namespace UnityEngine
                 return m_parent == null ? m : m_parent.localToWorldMatrix * m;
             }
         }
-        public Matrix4x4 worldToLocalMatrix => localToWorldMatrix.inverse;
+        // As Unity, level by level with a zero scale axis inverted to 0, so a flat UI object (scale z 0) keeps its x and y.
+        public Matrix4x4 worldToLocalMatrix
+        {
+            get
+            {
+                Quaternion ir = Quaternion.Inverse(localRotation);
+                Matrix4x4 m = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3(Inv(localScale.x), Inv(localScale.y), Inv(localScale.z)))
+                    * Matrix4x4.TRS(-(ir * localPosition), ir, Vector3.one);
+                return m_parent == null ? m : m * m_parent.worldToLocalMatrix;
+            }
+        }
+        static float Inv(float a) => a == 0f ? 0f : 1f / a;
 
         public void Translate(Vector3 translation) => Translate(translation, Space.Self);
         public void Translate(Vector3 translation, Space relativeTo) =>

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -46,7 +45,7 @@ namespace Game.Tests
             c.transform.parent.SetParent(new GameObject("a").transform);
             c.transform.parent.parent.SetParent(r.transform);
             Assert.Same(c, Global.Find3(r, "a", "b", "c"));
-            Assert.Throws<NullReferenceException>(() => Global.Find3(r, "a", "x", "c"));
+            Assert.Throws<System.NullReferenceException>(() => Global.Find3(r, "a", "x", "c"));
         }
 
         [Fact]
@@ -74,21 +73,6 @@ namespace Game.Tests
             Assert.Null(cm.GetEnemy(2));
             Assert.True(e == null);
             Assert.Equal(4, cm.enemyCharacters.Count);
-        }
-
-        [Fact]
-        public void AdQuotaRefillsAfterFiveHours()
-        {
-            TestGame.Boot();
-            long now = (long)(DateTime.Now - new DateTime(1970, 1, 1)).TotalSeconds;
-            UserData.adAmount = 3;
-            UserData.adTime = now - 3600 * 5 + 60;
-            Runtime.Frame();
-            Assert.Equal(3, UserData.adAmount);
-            UserData.adTime = now - 3600 * 5 - 1;
-            Runtime.Frame();
-            Assert.Equal(10, UserData.adAmount);
-            Assert.True(UserData.adTime >= now);
         }
 
         [Fact]

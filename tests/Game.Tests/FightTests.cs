@@ -64,6 +64,7 @@ namespace Game.Tests
         public void CannonShellHitsTheAimedEnemyOnceACooldownAndTheSecondHitKillsIt()
         {
             Start();
+            foreach (EnemyCharacter other in Enemies()) Enemy(other.data.id, new Vector3(0, 0, 100 + 10 * other.data.id));
             EnemyCharacter e = Enemy(1, new Vector3(35, 0, 0));
             int bars = Bars().Length;
             Fire(1, 100, 0);

@@ -194,12 +194,7 @@ namespace Game.Tests
             UserData.currentTank = UserData.tankDict["9"];
             UserData.equipIdList["6"] = 2;
             IO.gamedataManager.SaveUserData("user");
-            UserData.id = UserData.currentLevel = UserData.levelMax = UserData.exp = UserData.level = 0;
-            UserData.money = UserData.diamond = UserData.adAmount = 0;
-            UserData.adTime = 0;
-            UserData.currentTank = null;
-            UserData.tankDict = null;
-            UserData.equipIdList = null;
+            TestGame.ClearUserData();
             IO.gamedataManager.GetUserData("user");
             Assert.Equal(new long[] { 7, 4, 5, 30, 2, 40, 50, 123456, 3 }, new long[] { UserData.id, UserData.currentLevel,
                 UserData.levelMax, UserData.exp, UserData.level, UserData.money, UserData.diamond, UserData.adTime, UserData.adAmount });

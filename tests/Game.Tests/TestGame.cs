@@ -29,14 +29,22 @@ namespace Game.Tests
                 File.Delete(Prefs);
             }
             PlayerPrefs.FilePath = Prefs;
+            ClearUserData();
+            Runtime.Boot("Login", typeof(Model.Init));
+            Runtime.Step(0.3f);
+        }
+
+        /// <summary>
+        /// UserData as a new process has it.
+        /// </summary>
+        public static void ClearUserData()
+        {
             UserData.id = UserData.currentLevel = UserData.levelMax = UserData.exp = UserData.level = 0;
             UserData.money = UserData.diamond = UserData.adAmount = 0;
             UserData.adTime = 0;
             UserData.currentTank = null;
             UserData.tankDict = null;
             UserData.equipIdList = null;
-            Runtime.Boot("Login", typeof(Model.Init));
-            Runtime.Step(0.3f);
         }
 
         public static T Panel<T>(PanelType type) where T : Component

@@ -150,6 +150,7 @@ namespace Game.Tests
             PlayerCharacter p = Start().player;
             Assert.All(Enemies(), e => Assert.Contains(e.currentState, new[] { State.STAND, State.CHECK, State.WALK }));
             EnemyCharacter e = Hotfix.IO.characterManager.GetEnemy(1);
+            foreach (EnemyCharacter other in Enemies().Where(o => o != e)) Enemy(other.data.id, new Vector3(0, 0, 100 + 10 * other.data.id));
             // Only the cannon, which every enemy has first, so its attack is the cannon's.
             var skills = (List<Skill>)typeof(EnemyCharacter).GetField("skills", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(e);
             skills.RemoveRange(1, skills.Count - 1);

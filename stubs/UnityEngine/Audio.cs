@@ -11,7 +11,6 @@ namespace UnityEngine
 
         // Playing until Stop(), or (not looping) until clip.length seconds of game time have passed.
         public bool isPlaying => m_Playing;
-        public float time => m_Time;
 
         public void Play() { m_Time = 0f; m_Playing = clip != null; }
         public void Stop() { m_Playing = false; m_Time = 0f; }

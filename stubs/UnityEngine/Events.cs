@@ -9,26 +9,18 @@ namespace UnityEngine.Events
     // Instantiate leaves fields of these types alone: the copy keeps its own (field-initialised) event.
     public abstract class UnityEventBase
     {
-        public abstract int GetListenerCount();
     }
 
     public class UnityEvent : UnityEventBase
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { if (call != null) listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
-        public override int GetListenerCount() => listeners.Count;
         public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
     }
 
     public class UnityEvent<T0> : UnityEventBase
     {
         readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
-        public void AddListener(UnityAction<T0> call) { if (call != null) listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
-        public override int GetListenerCount() => listeners.Count;
         public void Invoke(T0 arg0) { foreach (var l in listeners.ToArray()) l(arg0); }
     }
 }

@@ -11,8 +11,6 @@ namespace UnityEngine
         bool m_Playing;
         float m_Pending;
 
-        public bool isPlaying => m_Playing;
-        public void Play() { m_Playing = true; }
         public void Stop() { m_Playing = false; m_Pending = 0f; }
 
         protected internal override void EngineAwake() { if (playOnAwake) m_Playing = true; }

@@ -5,14 +5,6 @@ namespace UnityEngine
 {
     public class Shader : Object
     {
-        static readonly Dictionary<string, Shader> byName = new Dictionary<string, Shader>();
-        // Same name, same Shader object (any name exists here).
-        public static Shader Find(string name)
-        {
-            if (name == null) return null;
-            if (!byName.TryGetValue(name, out var s)) byName[name] = s = new Shader { name = name };
-            return s;
-        }
     }
 
     public class Material : Object
@@ -36,19 +28,13 @@ namespace UnityEngine
         }
 
         public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) => floats.TryGetValue(name, out var v) ? v : 0f;
         public void SetTexture(string name, Texture value) { textures[name] = value; }
-        public Texture GetTexture(string name) => textures.TryGetValue(name, out var v) ? v : null;
         public void SetTextureScale(string name, Vector2 value) { scales[name] = value; }
-        public Vector2 GetTextureScale(string name) => scales.TryGetValue(name, out var v) ? v : new Vector2(1f, 1f);
         public void SetTextureOffset(string name, Vector2 value) { offsets[name] = value; }
-        public Vector2 GetTextureOffset(string name) => offsets.TryGetValue(name, out var v) ? v : Vector2.zero;
     }
 
     public class RenderTexture : Texture
     {
-        public int depth;
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
     }
 
     // Records the last blit; copies no pixels.
@@ -71,7 +57,6 @@ namespace UnityEngine
         Vector3[] m_Normals = new Vector3[0];
         int[][] m_SubMeshes = { new int[0] };
 
-        public int vertexCount => m_Vertices.Length;
         public Vector3[] vertices { get => (Vector3[])m_Vertices.Clone(); set => m_Vertices = value == null ? new Vector3[0] : (Vector3[])value.Clone(); }
         public Vector3[] normals { get => (Vector3[])m_Normals.Clone(); set => m_Normals = value == null ? new Vector3[0] : (Vector3[])value.Clone(); }
         // All submeshes' triangles in order; setting makes a single submesh.
@@ -149,7 +134,6 @@ namespace UnityEngine
             get { Own(); return sharedMaterial; }
             set => sharedMaterial = value;
         }
-        public Material[] materials { get { Own(); return sharedMaterials; } set => sharedMaterials = value; }
 
         void Own()
         {

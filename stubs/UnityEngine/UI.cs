@@ -90,8 +90,6 @@ namespace UnityEngine.UI
     public class Slider : Selectable
     {
         float m_Min = 0f, m_Max = 1f, m_Value;
-        public float minValue { get => m_Min; set { m_Min = value; Set(m_Value); } }
-        public float maxValue { get => m_Max; set { m_Max = value; Set(m_Value); } }
         public float value { get => m_Value; set => Set(value); }
         void Set(float v) { m_Value = Mathf.Clamp(v, m_Min, m_Max); }
     }

@@ -39,7 +39,6 @@ namespace UnityEngine
             }
             return ms[which];
         }
-        internal static bool Has(Component c, int which) => c is MonoBehaviour && Method(c, which) != null;
 
         internal static object Call(Component c, MethodInfo m, object[] args = null)
         {
@@ -148,7 +147,6 @@ namespace UnityEngine
             invokes.Add(new InvokeEntry { target = mb, name = name, method = m, due = Time.time + t });
         }
         internal static void CancelInvoke(MonoBehaviour mb, string name) => invokes.RemoveAll(e => e.target == (object)mb && (name == null || e.name == name));
-        internal static bool IsInvoking(MonoBehaviour mb, string name) => invokes.Exists(e => e.target == (object)mb && (name == null || e.name == name));
         internal static void RunInvokes()
         {
             var due = invokes.FindAll(e => e.due <= Time.time);
@@ -175,11 +173,6 @@ namespace UnityEngine
             coroutines.Add(co);
             Advance(co);
             return co;
-        }
-        internal static void StopCoroutine(MonoBehaviour mb, Coroutine co, IEnumerator routine)
-        {
-            foreach (Coroutine c in coroutines)
-                if (c.owner == (object)mb && (c == (object)co || (routine != null && c.routine == routine))) c.done = true;
         }
         internal static void StopAll(MonoBehaviour mb) { foreach (Coroutine c in coroutines) if (c.owner == (object)mb) c.done = true; }
 

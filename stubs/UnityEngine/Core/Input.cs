@@ -5,7 +5,7 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-    public enum KeyCode { None = 0, UpArrow = 273, DownArrow = 274 }
+    public enum KeyCode { UpArrow = 273, DownArrow = 274 }
 
     public struct Touch
     {
@@ -36,9 +36,7 @@ namespace UnityEngine
         public static Vector3 mousePosition => mousePos;
         public static bool GetMouseButtonDown(int button) => button >= 0 && button < 3 && buttonDown[button];
         public static bool GetMouseButton(int button) => button >= 0 && button < 3 && buttonHeld[button];
-        public static bool GetMouseButtonUp(int button) => button >= 0 && button < 3 && buttonUp[button];
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
-        public static bool GetKey(KeyCode key) => keysHeld.Contains(key);
         // Mouse axes: pointer movement this frame, 0.1 per pixel.
         public static float GetAxis(string axisName) => axisName == "Mouse X" ? mouseDelta.x * 0.1f : axisName == "Mouse Y" ? mouseDelta.y * 0.1f : 0f;
 

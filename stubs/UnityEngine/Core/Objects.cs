@@ -9,18 +9,14 @@ namespace UnityEngine
 {
     public class UnityException : Exception
     {
-        public UnityException() { }
         public UnityException(string message) : base(message) { }
     }
 
-    [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class AddComponentMenu : Attribute
     {
         public AddComponentMenu(string menuName) { componentMenu = menuName; }
-        public AddComponentMenu(string menuName, int order) { componentMenu = menuName; componentOrder = order; }
         public string componentMenu { get; }
-        public int componentOrder { get; }
     }
 
     public class Object
@@ -31,7 +27,6 @@ namespace UnityEngine
         internal bool m_destroyed;
 
         public virtual string name { get => m_name; set => m_name = value ?? ""; }
-        public int GetInstanceID() => id;
         public override string ToString() => m_destroyed ? "null" : name + " (" + GetType().FullName + ")";
         public override int GetHashCode() => id;
         public override bool Equals(object other) => other is Object o ? this == o : other == null && m_destroyed;
@@ -51,7 +46,6 @@ namespace UnityEngine
             if (IsNull(obj)) return;
             Scheduler.ScheduleDestroy(obj, t);
         }
-        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Lifecycle.Destroy(obj); }
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -59,17 +53,12 @@ namespace UnityEngine
         }
 
         public static Object Instantiate(Object original) => Cloner.Clone(original, null, false, default, default, false);
-        public static Object Instantiate(Object original, Transform parent) => Instantiate(original, parent, false);
         public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Cloner.Clone(original, parent, false, default, default, instantiateInWorldSpace);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, null, true, position, rotation, false);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Cloner.Clone(original, parent, true, position, rotation, false);
         public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent, false);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Instantiate((Object)original, parent, worldPositionStays);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Instantiate((Object)original, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Instantiate((Object)original, position, rotation, parent);
 
-        public static T FindObjectOfType<T>() where T : Object { foreach (T t in FindAll<T>()) return t; return null; }
         public static T[] FindObjectsOfType<T>() where T : Object => new List<T>(FindAll<T>()).ToArray();
         static IEnumerable<T> FindAll<T>() where T : Object
         {
@@ -112,7 +101,6 @@ namespace UnityEngine
         public bool activeInHierarchy => m_active && (m_transform.m_parent == null || m_transform.m_parent.m_go.activeInHierarchy);
         internal bool InScene => !m_destroyed && m_transform.root.m_go.sceneData != null;
         internal bool Alive => !m_destroyed && activeInHierarchy && InScene;
-        public Scene scene => new Scene(m_transform.root.m_go.sceneData);
 
         public void SetActive(bool value)
         {
@@ -123,7 +111,6 @@ namespace UnityEngine
             if (was != now) Lifecycle.ActivationChanged(this, now);
         }
 
-        public bool CompareTag(string t) => tag == t;
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type type)
@@ -163,7 +150,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() { foreach (Component c in comps) if (c is T t) return t; return default; }
         public Component GetComponent(Type type) { foreach (Component c in comps) if (type.IsInstanceOfType(c)) return c; return null; }
-        public T[] GetComponents<T>() { var l = new List<T>(); foreach (Component c in comps) if (c is T t) l.Add(t); return l.ToArray(); }
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive)
         {
@@ -185,7 +171,6 @@ namespace UnityEngine
             return default;
         }
 
-        public void SendMessage(string methodName) => SendMessage(methodName, null);
         public void SendMessage(string methodName, object value)
         {
             foreach (Component c in comps.ToArray())
@@ -220,17 +205,11 @@ namespace UnityEngine
         public Transform transform => m_go?.m_transform;
         public override string name { get => m_go != null ? m_go.name : base.name; set { if (m_go != null) m_go.name = value; else base.name = value; } }
         public string tag { get => m_go.tag; set => m_go.tag = value; }
-        public bool CompareTag(string t) => m_go.tag == t;
         public T GetComponent<T>() => m_go.GetComponent<T>();
         public Component GetComponent(Type type) => m_go.GetComponent(type);
-        public T[] GetComponents<T>() => m_go.GetComponents<T>();
         public T GetComponentInChildren<T>() => m_go.GetComponentInChildren<T>(false);
-        public T GetComponentInChildren<T>(bool includeInactive) => m_go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => m_go.GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => m_go.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => m_go.GetComponentInParent<T>();
-        public void SendMessage(string methodName) => m_go.SendMessage(methodName, null);
-        public void SendMessage(string methodName, object value) => m_go.SendMessage(methodName, value);
         // Engine hooks for built-in components: once per frame after every Update, and when the component comes alive in a scene.
         protected internal virtual void EngineUpdate() { }
         protected internal virtual void EngineAwake() { }
@@ -259,13 +238,7 @@ namespace UnityEngine
         internal bool m_started;
         public void Invoke(string methodName, float time) => Scheduler.AddInvoke(this, methodName, time);
         public void CancelInvoke() => Scheduler.CancelInvoke(this, null);
-        public void CancelInvoke(string methodName) => Scheduler.CancelInvoke(this, methodName);
-        public bool IsInvoking() => Scheduler.IsInvoking(this, null);
-        public bool IsInvoking(string methodName) => Scheduler.IsInvoking(this, methodName);
         public Coroutine StartCoroutine(IEnumerator routine) => Scheduler.StartCoroutine(this, routine);
-        public void StopCoroutine(Coroutine routine) => Scheduler.StopCoroutine(this, routine, null);
-        public void StopCoroutine(IEnumerator routine) => Scheduler.StopCoroutine(this, null, routine);
-        public void StopAllCoroutines() => Scheduler.StopAll(this);
         public static void print(object message) => Debug.Log(message);
     }
 

@@ -12,10 +12,7 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly byte[] data;
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); }
         internal TextAsset(byte[] bytes) { data = bytes; }
-        public byte[] bytes => (byte[])data.Clone();
         public string text
         {
             get
@@ -54,7 +51,6 @@ namespace UnityEngine
     {
         static string root = Path.Combine(AppContext.BaseDirectory, "Resources");
         static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
-        public static string Root { get => root; set { root = value; cache.Clear(); } }
         internal static void ClearCache() => cache.Clear();
 
         public static Object Load(string path) => Load(path, typeof(Object));
@@ -302,14 +298,13 @@ namespace UnityEngine
                 if (t == typeof(bool)) return bool.Parse(s);
                 if (t.IsEnum) return Enum.Parse(t, s, true);
                 if (t.IsPrimitive || t == typeof(decimal)) return System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
-                if (t == typeof(Vector2) || t == typeof(Vector3) || t == typeof(Vector4) || t == typeof(Color) || t == typeof(Quaternion))
+                if (t == typeof(Vector2) || t == typeof(Vector3) || t == typeof(Color) || t == typeof(Quaternion))
                 {
                     string[] parts = s.Split(',');
                     var f = new float[4];
                     for (int i = 0; i < parts.Length && i < 4; i++) f[i] = float.Parse(parts[i].Trim(), CultureInfo.InvariantCulture);
                     if (t == typeof(Vector2)) return new Vector2(f[0], f[1]);
                     if (t == typeof(Vector3)) return new Vector3(f[0], f[1], f[2]);
-                    if (t == typeof(Vector4)) return new Vector4(f[0], f[1], f[2], f[3]);
                     if (t == typeof(Color)) return new Color(f[0], f[1], f[2], parts.Length > 3 ? f[3] : 1f);
                     return parts.Length == 4 ? new Quaternion(f[0], f[1], f[2], f[3]) : Quaternion.Euler(f[0], f[1], f[2]);
                 }

@@ -16,11 +16,6 @@ namespace UnityEngine.SceneManagement
         internal readonly SceneData data;
         internal Scene(SceneData data) { this.data = data; }
         public string name => data?.name;
-        public bool IsValid() => data != null;
-        public bool isLoaded => data != null && (data == SceneManager.active || data == SceneManager.dontDestroy);
-        public GameObject[] GetRootGameObjects() => data == null ? new GameObject[0] : data.roots.ToArray();
-        public static bool operator ==(Scene a, Scene b) => a.data == b.data;
-        public static bool operator !=(Scene a, Scene b) => a.data != b.data;
         public override bool Equals(object o) => o is Scene s && s.data == data;
         public override int GetHashCode() => data == null ? 0 : data.GetHashCode();
     }

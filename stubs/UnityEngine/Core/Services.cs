@@ -30,7 +30,7 @@ namespace UnityEngine
         public static string systemCopyBuffer { get; set; } = "";
     }
 
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Warning, Log, Exception }
     public enum RuntimePlatform { WindowsPlayer = 2, WindowsEditor = 7, Android = 11, LinuxPlayer = 13 }
 
     public static class Application
@@ -69,18 +69,13 @@ namespace UnityEngine
         }
         static string Str(object o) => o == null ? "Null" : o is IFormattable f ? f.ToString(null, CultureInfo.InvariantCulture) : o.ToString();
         public static void Log(object message) => Emit("", Str(message), null, LogType.Log);
-        public static void Log(object message, Object context) => Log(message);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
         public static void LogWarning(object message) => Emit("Warning: ", Str(message), null, LogType.Warning);
-        public static void LogWarning(object message, Object context) => LogWarning(message);
         public static void LogError(object message) => Emit("Error: ", Str(message), null, LogType.Error);
-        public static void LogError(object message, Object context) => LogError(message);
         public static void LogException(Exception exception)
         {
             if (exception is System.Reflection.TargetInvocationException t && t.InnerException != null) exception = t.InnerException;
             Emit("Exception: ", exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "", LogType.Exception);
         }
-        public static void LogException(Exception exception, Object context) => LogException(exception);
     }
 
     public static class PlayerPrefs
@@ -122,16 +117,7 @@ namespace UnityEngine
         }
         static void Remove(string key) { D.strings.Remove(key); D.ints.Remove(key); D.floats.Remove(key); }
         public static void SetString(string key, string value) { Remove(key); D.strings[key] = value ?? ""; Save(); }
-        public static void SetInt(string key, int value) { Remove(key); D.ints[key] = value; Save(); }
-        public static void SetFloat(string key, float value) { Remove(key); D.floats[key] = value; Save(); }
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => D.strings.TryGetValue(key, out string v) ? v : defaultValue;
-        public static int GetInt(string key) => GetInt(key, 0);
-        public static int GetInt(string key, int defaultValue) => D.ints.TryGetValue(key, out int v) ? v : defaultValue;
-        public static float GetFloat(string key) => GetFloat(key, 0f);
-        public static float GetFloat(string key, float defaultValue) => D.floats.TryGetValue(key, out float v) ? v : defaultValue;
-        public static bool HasKey(string key) => D.strings.ContainsKey(key) || D.ints.ContainsKey(key) || D.floats.ContainsKey(key);
-        public static void DeleteKey(string key) { Remove(key); Save(); }
-        public static void DeleteAll() { data = new Data(); Save(); }
     }
 }

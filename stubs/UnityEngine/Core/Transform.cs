@@ -41,11 +41,6 @@ namespace UnityEngine
             return t;
         }
 
-        public int GetSiblingIndex()
-        {
-            if (m_parent != null) return m_parent.m_children.IndexOf(this);
-            SceneData s = m_go.sceneData; return s == null ? 0 : s.roots.IndexOf(m_go);
-        }
         public void SetSiblingIndex(int index)
         {
             if (m_parent != null) Move(m_parent.m_children, this, index);
@@ -53,7 +48,6 @@ namespace UnityEngine
         }
         static void Move<T>(List<T> l, T item, int index) { l.Remove(item); l.Insert(System.Math.Max(0, System.Math.Min(index, l.Count)), item); }
         public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
@@ -98,8 +92,6 @@ namespace UnityEngine
         public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => m_parent == null ? localScale : Vector3.Scale(m_parent.lossyScale, localScale);
         public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
         public Matrix4x4 localToWorldMatrix
         {
             get

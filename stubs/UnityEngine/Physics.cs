@@ -64,14 +64,11 @@ namespace UnityEngine
     public struct ContactPoint
     {
         public Vector3 point;
-        public Vector3 normal;
     }
 
     // What one side of a collision learns about the other side.
     public class Collision
     {
-        public Collider collider { get; internal set; }
-        public Rigidbody rigidbody { get; internal set; }
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject != null ? gameObject.transform : null;
         public ContactPoint[] contacts { get; internal set; }
@@ -125,8 +122,8 @@ namespace UnityEngine
                 Vector3 point = ((centers[i] + dir * radii[i]) + (centers[j] - dir * radii[j])) * 0.5f;
                 GameObject a = bodies[i] != null ? bodies[i].gameObject : cols[i].gameObject;
                 GameObject b = bodies[j] != null ? bodies[j].gameObject : cols[j].gameObject;
-                var toA = new Collision { collider = cols[j], rigidbody = bodies[j], gameObject = b, contacts = new[] { new ContactPoint { point = point, normal = -dir } } };
-                var toB = new Collision { collider = cols[i], rigidbody = bodies[i], gameObject = a, contacts = new[] { new ContactPoint { point = point, normal = dir } } };
+                var toA = new Collision { gameObject = b, contacts = new[] { new ContactPoint { point = point } } };
+                var toB = new Collision { gameObject = a, contacts = new[] { new ContactPoint { point = point } } };
                 a.SendMessage("OnCollisionEnter", toA);
                 b.SendMessage("OnCollisionEnter", toB);
             }

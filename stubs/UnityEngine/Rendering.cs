@@ -37,18 +37,11 @@ namespace UnityEngine
     {
     }
 
-    // Records the last blit; copies no pixels.
+    // Copies no pixels.
     public static class Graphics
     {
-        public static Texture lastBlitSource;
-        public static RenderTexture lastBlitDest;
-        public static Material lastBlitMaterial;
-        public static int blitCount;
         public static void Blit(Texture source, RenderTexture dest) { Blit(source, dest, null); }
-        public static void Blit(Texture source, RenderTexture dest, Material mat)
-        {
-            lastBlitSource = source; lastBlitDest = dest; lastBlitMaterial = mat; blitCount++;
-        }
+        public static void Blit(Texture source, RenderTexture dest, Material mat) { }
     }
 
     public class Mesh : Object

@@ -168,7 +168,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { owner = mb, routine = routine };
+            var co = new Coroutine { owner = mb };
             co.stack.Push(routine);
             coroutines.Add(co);
             Advance(co);

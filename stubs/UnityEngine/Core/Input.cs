@@ -22,8 +22,8 @@ namespace UnityEngine
         internal static Touch pointer;
         internal static Vector3 mousePos;
         internal static Vector2 mouseDelta;
-        internal static readonly bool[] buttonDown = new bool[3], buttonHeld = new bool[3], buttonUp = new bool[3];
-        internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysHeld = new HashSet<KeyCode>();
+        internal static readonly bool[] buttonDown = new bool[3], buttonHeld = new bool[3];
+        internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 
         public static Touch[] touches => manualTouches != null ? (Touch[])manualTouches.Clone() : pointerTouch ? new[] { pointer } : new Touch[0];
         public static int touchCount => manualTouches != null ? manualTouches.Length : pointerTouch ? 1 : 0;
@@ -43,7 +43,7 @@ namespace UnityEngine
         internal static void EndFrame()
         {
             keysDown.Clear();
-            for (int i = 0; i < 3; i++) { buttonDown[i] = false; buttonUp[i] = false; }
+            for (int i = 0; i < 3; i++) buttonDown[i] = false;
             mouseDelta = Vector2.zero;
             if (pointerTouch)
             {
@@ -54,8 +54,8 @@ namespace UnityEngine
         internal static void Reset()
         {
             manualTouches = null; pointerTouch = false; pointer = default; mousePos = Vector3.zero; mouseDelta = Vector2.zero;
-            for (int i = 0; i < 3; i++) { buttonDown[i] = false; buttonHeld[i] = false; buttonUp[i] = false; }
-            keysDown.Clear(); keysHeld.Clear();
+            for (int i = 0; i < 3; i++) { buttonDown[i] = false; buttonHeld[i] = false; }
+            keysDown.Clear();
         }
     }
 }
@@ -71,12 +71,7 @@ namespace UnityEngine.EventSystems
     public class PointerEventData
     {
         public PointerEventData(EventSystem eventSystem) { }
-        public int pointerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 pressPosition { get; set; }
-        public Vector2 delta { get; set; }
-        public bool dragging { get; set; }
-        public GameObject pointerPress { get; set; }
     }
 
     public class EventSystem : MonoBehaviour

@@ -19,7 +19,7 @@ namespace UnityEngine
         static readonly Dictionary<string, Type> typeCache = new Dictionary<string, Type>();
         static bool pressed, dragged;
         static GameObject pressTarget, pressHandler, clickTarget, dragTarget;
-        static Vector2 pressPos, pointerPos;
+        static Vector2 pointerPos;
 
         internal static bool PointerOverUI => pressed && pressTarget != null && pressTarget.m_transform is RectTransform;
 
@@ -30,7 +30,7 @@ namespace UnityEngine
             Scheduler.Reset();
             Lifecycle.Reset();
             Input.Reset();
-            pressed = dragged = false; pressTarget = pressHandler = clickTarget = dragTarget = null; pressPos = pointerPos = Vector2.zero;
+            pressed = dragged = false; pressTarget = pressHandler = clickTarget = dragTarget = null; pointerPos = Vector2.zero;
             Resources.ClearCache();
             spawns.Clear();
             Time.Reset();
@@ -54,7 +54,6 @@ namespace UnityEngine
         public static void Frame(float dt = 1f / 30f)
         {
             Time.frameCount++;
-            Time.unscaledDeltaTime = dt;
             Time.deltaTime = dt * Time.timeScale;
             Time.unscaledTime += dt;
             Time.time += Time.deltaTime;
@@ -128,7 +127,7 @@ namespace UnityEngine
             Vector3 wp = target.m_transform.position;
             pressed = true; dragged = false;
             pressTarget = target;
-            pressPos = pointerPos = new Vector2(wp.x + dx, wp.y + dy);
+            pointerPos = new Vector2(wp.x + dx, wp.y + dy);
             clickTarget = Nearest<IPointerClickHandler>(target);
             dragTarget = Nearest<IDragHandler>(target);
             pressHandler = Nearest<IPointerDownHandler>(target) ?? clickTarget;
@@ -136,7 +135,7 @@ namespace UnityEngine
             Input.pointer = new Touch { fingerId = 0, position = pointerPos, deltaPosition = Vector2.zero, phase = TouchPhase.Began };
             Input.mousePos = pointerPos;
             Input.buttonDown[0] = true; Input.buttonHeld[0] = true;
-            if (pressHandler != null) Dispatch<IPointerDownHandler>(pressHandler, h => h.OnPointerDown(EventData(Vector2.zero)));
+            if (pressHandler != null) Dispatch<IPointerDownHandler>(pressHandler, h => h.OnPointerDown(EventData()));
             Frame();
         }
 
@@ -151,7 +150,7 @@ namespace UnityEngine
             Input.mousePos = pointerPos;
             Input.mouseDelta = d;
             Input.buttonHeld[0] = true;
-            if (dragTarget != null) Dispatch<IDragHandler>(dragTarget, h => h.OnDrag(EventData(d)));
+            if (dragTarget != null) Dispatch<IDragHandler>(dragTarget, h => h.OnDrag(EventData()));
             Frame();
         }
 
@@ -159,9 +158,9 @@ namespace UnityEngine
         {
             if (!pressed) return;
             Input.pointer = new Touch { fingerId = 0, position = pointerPos, deltaPosition = Vector2.zero, phase = TouchPhase.Ended };
-            Input.buttonHeld[0] = false; Input.buttonUp[0] = true;
-            if (pressHandler != null) Dispatch<IPointerUpHandler>(pressHandler, h => h.OnPointerUp(EventData(Vector2.zero)));
-            if (!dragged && clickTarget != null) Dispatch<IPointerClickHandler>(clickTarget, h => h.OnPointerClick(EventData(Vector2.zero)));
+            Input.buttonHeld[0] = false;
+            if (pressHandler != null) Dispatch<IPointerUpHandler>(pressHandler, h => h.OnPointerUp(EventData()));
+            if (!dragged && clickTarget != null) Dispatch<IPointerClickHandler>(clickTarget, h => h.OnPointerClick(EventData()));
             Frame();
             pressed = dragged = false;
             pressTarget = pressHandler = clickTarget = dragTarget = null;
@@ -171,17 +170,15 @@ namespace UnityEngine
         public static void Key(string name)
         {
             if (!Enum.TryParse(name, true, out KeyCode key) || !Enum.IsDefined(typeof(KeyCode), key)) throw new ArgumentException("Unknown key '" + name + "'");
-            Input.keysDown.Add(key); Input.keysHeld.Add(key);
+            Input.keysDown.Add(key);
             Frame();
-            Input.keysHeld.Remove(key);
         }
 
         // Test hook: Input's touches exactly as given until changed; none clears.
         public static void SetTouches(params Touch[] touches) =>
             Input.manualTouches = touches == null || touches.Length == 0 ? null : (Touch[])touches.Clone();
 
-        static PointerEventData EventData(Vector2 delta) => new PointerEventData(EventSystem.current)
-        { pointerId = 0, position = pointerPos, pressPosition = pressPos, delta = delta, dragging = dragged, pointerPress = pressHandler };
+        static PointerEventData EventData() => new PointerEventData(EventSystem.current) { position = pointerPos };
 
         static bool Eligible(Component c) => !c.m_destroyed && c.m_go != null && c.m_go.Alive && (!(c is Behaviour b) || b.enabled);
         static GameObject Nearest<T>(GameObject go)

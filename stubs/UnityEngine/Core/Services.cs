@@ -12,11 +12,10 @@ namespace UnityEngine
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
         public static float unscaledTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static int frameCount { get; internal set; }
         public static float timeScale { get; set; } = 1f;
         public static float realtimeSinceStartup => (float)Runtime.clock.Elapsed.TotalSeconds;
-        internal static void Reset() { time = deltaTime = unscaledTime = unscaledDeltaTime = 0f; frameCount = 0; timeScale = 1f; }
+        internal static void Reset() { time = deltaTime = unscaledTime = 0f; frameCount = 0; timeScale = 1f; }
     }
 
     public static class Screen

@@ -32,21 +32,6 @@ namespace UnityEngine
         internal override void WorldSphere(out Vector3 c, out float r) { c = transform.TransformPoint(center); r = radius * MaxScale(); }
     }
 
-    public class BoxCollider : Collider
-    {
-        public Vector3 size = new Vector3(1f, 1f, 1f);
-        public Vector3 center;
-        internal override void WorldSphere(out Vector3 c, out float r) { c = transform.TransformPoint(center); r = AbsScaled(size).magnitude * 0.5f; }
-    }
-
-    public class CapsuleCollider : Collider
-    {
-        public float radius = 0.5f;
-        public float height = 2f;
-        public Vector3 center;
-        internal override void WorldSphere(out Vector3 c, out float r) { c = transform.TransformPoint(center); r = Mathf.Max(radius, height * 0.5f) * MaxScale(); }
-    }
-
     // Without sharedMesh it uses the mesh of the object's MeshFilter (Unity fills it in when the collider is added).
     public class MeshCollider : Collider
     {

@@ -35,20 +35,17 @@ namespace UnityEngine
     public static class Application
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
-        public static event LogCallback logMessageReceived;
         public static event LogCallback logMessageReceivedThreaded;
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
 
-        internal static bool HasHandlers => logMessageReceived != null || logMessageReceivedThreaded != null;
+        internal static bool HasHandlers => logMessageReceivedThreaded != null;
         internal static void Raise(string condition, string stackTrace, LogType type)
         {
-            foreach (LogCallback e in new[] { logMessageReceived, logMessageReceivedThreaded })
+            LogCallback e = logMessageReceivedThreaded;
+            if (e == null) return;
+            foreach (LogCallback h in e.GetInvocationList())
             {
-                if (e == null) continue;
-                foreach (LogCallback h in e.GetInvocationList())
-                {
-                    try { h(condition, stackTrace, type); } catch (Exception) { }   // a failing log handler is ignored, as in Unity
-                }
+                try { h(condition, stackTrace, type); } catch (Exception) { }   // a failing log handler is ignored, as in Unity
             }
         }
     }

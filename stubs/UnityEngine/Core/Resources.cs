@@ -36,15 +36,11 @@ namespace UnityEngine
     public class Sprite : Object
     {
         internal Sprite() { }
-        public Texture2D texture { get; internal set; }
     }
     public class AudioClip : Object
     {
         internal AudioClip() { }
         public float length { get; internal set; }
-        public int frequency { get; internal set; }
-        public int channels { get; internal set; }
-        public int samples { get; internal set; }
     }
 
     public static class Resources
@@ -133,7 +129,7 @@ namespace UnityEngine
             {
                 case "prefab": o = Prefab.Parse(File.ReadAllText(file), name, file); break;
                 case "texture": o = ReadPng(file, name); break;
-                case "sprite": o = new Sprite { name = name, texture = (Texture2D)LoadFile(file, typeof(Texture2D)) }; break;
+                case "sprite": o = new Sprite { name = name }; break;
                 case "audio": o = ReadWav(file, name); break;
                 case "text": o = new TextAsset(File.ReadAllBytes(file)) { name = name }; break;
                 default:
@@ -163,22 +159,18 @@ namespace UnityEngine
             byte[] b = File.ReadAllBytes(file);
             var clip = new AudioClip { name = name };
             if (b.Length < 12 || Encoding.ASCII.GetString(b, 0, 4) != "RIFF" || Encoding.ASCII.GetString(b, 8, 4) != "WAVE") return clip;
-            int byteRate = 0, blockAlign = 0;
+            int byteRate = 0;
             for (int p = 12; p + 8 <= b.Length;)
             {
                 string id = Encoding.ASCII.GetString(b, p, 4);
                 int size = BitConverter.ToInt32(b, p + 4);
                 if (id == "fmt " && p + 24 <= b.Length)
                 {
-                    clip.channels = BitConverter.ToInt16(b, p + 10);
-                    clip.frequency = BitConverter.ToInt32(b, p + 12);
                     byteRate = BitConverter.ToInt32(b, p + 16);
-                    blockAlign = BitConverter.ToInt16(b, p + 20);
                 }
                 else if (id == "data")
                 {
                     if (byteRate > 0) clip.length = (float)size / byteRate;
-                    if (blockAlign > 0) clip.samples = size / blockAlign;
                 }
                 if (size < 0) break;
                 p += 8 + size + (size & 1);

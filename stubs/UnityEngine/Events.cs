@@ -7,9 +7,7 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0>(T0 arg0);
 
     // Instantiate leaves fields of these types alone: the copy keeps its own (field-initialised) event.
-    public abstract class UnityEventBase
-    {
-    }
+    public abstract class UnityEventBase { }
 
     public class UnityEvent : UnityEventBase
     {

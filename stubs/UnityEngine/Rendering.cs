@@ -3,9 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Shader : Object
-    {
-    }
+    public class Shader : Object { }
 
     public class Material : Object
     {
@@ -33,9 +31,7 @@ namespace UnityEngine
         public void SetTextureOffset(string name, Vector2 value) { offsets[name] = value; }
     }
 
-    public class RenderTexture : Texture
-    {
-    }
+    public class RenderTexture : Texture { }
 
     // Copies no pixels.
     public static class Graphics

@@ -110,7 +110,6 @@ namespace UnityEngine
             if (was != now) Lifecycle.ActivationChanged(this, now);
         }
 
-
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type type)
         {

@@ -12,10 +12,7 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly byte[] data;
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); }
         internal TextAsset(byte[] bytes) { data = bytes; }
-        public byte[] bytes => (byte[])data.Clone();
         public string text
         {
             get
@@ -39,22 +36,17 @@ namespace UnityEngine
     public class Sprite : Object
     {
         internal Sprite() { }
-        public Texture2D texture { get; internal set; }
     }
     public class AudioClip : Object
     {
         internal AudioClip() { }
         public float length { get; internal set; }
-        public int frequency { get; internal set; }
-        public int channels { get; internal set; }
-        public int samples { get; internal set; }
     }
 
     public static class Resources
     {
         static string root = Path.Combine(AppContext.BaseDirectory, "Resources");
         static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
-        public static string Root { get => root; set { root = value; cache.Clear(); } }
         internal static void ClearCache() => cache.Clear();
 
         public static Object Load(string path) => Load(path, typeof(Object));
@@ -137,7 +129,7 @@ namespace UnityEngine
             {
                 case "prefab": o = Prefab.Parse(File.ReadAllText(file), name, file); break;
                 case "texture": o = ReadPng(file, name); break;
-                case "sprite": o = new Sprite { name = name, texture = (Texture2D)LoadFile(file, typeof(Texture2D)) }; break;
+                case "sprite": o = new Sprite { name = name }; break;
                 case "audio": o = ReadWav(file, name); break;
                 case "text": o = new TextAsset(File.ReadAllBytes(file)) { name = name }; break;
                 default:
@@ -167,22 +159,18 @@ namespace UnityEngine
             byte[] b = File.ReadAllBytes(file);
             var clip = new AudioClip { name = name };
             if (b.Length < 12 || Encoding.ASCII.GetString(b, 0, 4) != "RIFF" || Encoding.ASCII.GetString(b, 8, 4) != "WAVE") return clip;
-            int byteRate = 0, blockAlign = 0;
+            int byteRate = 0;
             for (int p = 12; p + 8 <= b.Length;)
             {
                 string id = Encoding.ASCII.GetString(b, p, 4);
                 int size = BitConverter.ToInt32(b, p + 4);
                 if (id == "fmt " && p + 24 <= b.Length)
                 {
-                    clip.channels = BitConverter.ToInt16(b, p + 10);
-                    clip.frequency = BitConverter.ToInt32(b, p + 12);
                     byteRate = BitConverter.ToInt32(b, p + 16);
-                    blockAlign = BitConverter.ToInt16(b, p + 20);
                 }
                 else if (id == "data")
                 {
                     if (byteRate > 0) clip.length = (float)size / byteRate;
-                    if (blockAlign > 0) clip.samples = size / blockAlign;
                 }
                 if (size < 0) break;
                 p += 8 + size + (size & 1);
@@ -302,14 +290,13 @@ namespace UnityEngine
                 if (t == typeof(bool)) return bool.Parse(s);
                 if (t.IsEnum) return Enum.Parse(t, s, true);
                 if (t.IsPrimitive || t == typeof(decimal)) return System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
-                if (t == typeof(Vector2) || t == typeof(Vector3) || t == typeof(Vector4) || t == typeof(Color) || t == typeof(Quaternion))
+                if (t == typeof(Vector2) || t == typeof(Vector3) || t == typeof(Color) || t == typeof(Quaternion))
                 {
                     string[] parts = s.Split(',');
                     var f = new float[4];
                     for (int i = 0; i < parts.Length && i < 4; i++) f[i] = float.Parse(parts[i].Trim(), CultureInfo.InvariantCulture);
                     if (t == typeof(Vector2)) return new Vector2(f[0], f[1]);
                     if (t == typeof(Vector3)) return new Vector3(f[0], f[1], f[2]);
-                    if (t == typeof(Vector4)) return new Vector4(f[0], f[1], f[2], f[3]);
                     if (t == typeof(Color)) return new Color(f[0], f[1], f[2], parts.Length > 3 ? f[3] : 1f);
                     return parts.Length == 4 ? new Quaternion(f[0], f[1], f[2], f[3]) : Quaternion.Euler(f[0], f[1], f[2]);
                 }

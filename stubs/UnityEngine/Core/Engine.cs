@@ -66,7 +66,7 @@ namespace UnityEngine
                 Guard(c.EngineAwake);
                 Call(c, Awake);
             }
-            if (c.m_destroyed || c.m_go == null || !c.m_go.Alive) return;
+            if (!c.Alive) return;
             if (c is Behaviour b && b.enabled && !b.m_onState) { b.m_onState = true; Call(c, OnEnable); }
         }
         internal static void ComponentDead(Component c)
@@ -163,7 +163,7 @@ namespace UnityEngine
         internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine)
         {
             if (routine == null) { Debug.LogError("StartCoroutine: routine is null"); return null; }
-            if (mb.m_destroyed || mb.m_go == null || !mb.m_go.Alive)
+            if (!mb.Alive)
             {
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!");
                 return null;
@@ -200,7 +200,7 @@ namespace UnityEngine
             foreach (Coroutine co in coroutines.ToArray())
             {
                 if (co.done) continue;
-                if (co.owner.m_destroyed || co.owner.m_go == null || !co.owner.m_go.Alive) { co.done = true; continue; }
+                if (!co.owner.Alive) { co.done = true; continue; }
                 if (Time.frameCount < co.readyFrame) continue;
                 if (co.waitFor != null && !co.waitFor.done) continue;
                 if (co.waitUntil >= 0f && Time.time < co.waitUntil) continue;

@@ -201,6 +201,7 @@ namespace UnityEngine
         internal bool m_awoken;
         public GameObject gameObject => m_go;
         public Transform transform => m_go?.m_transform;
+        internal bool Alive => !m_destroyed && m_go != null && m_go.Alive;   // not destroyed, on an object alive in a loaded scene
         public override string name { get => m_go != null ? m_go.name : base.name; set { if (m_go != null) m_go.name = value; else base.name = value; } }
         public string tag { get => m_go.tag; set => m_go.tag = value; }
         public T GetComponent<T>() => m_go.GetComponent<T>();
@@ -224,11 +225,11 @@ namespace UnityEngine
             {
                 if (m_enabled == value) return;
                 m_enabled = value;
-                if (m_go == null || !m_go.Alive || m_destroyed) return;
+                if (!Alive) return;
                 if (value) Lifecycle.ComponentAlive(this); else Lifecycle.ComponentDead(this);
             }
         }
-        public bool isActiveAndEnabled => m_enabled && !m_destroyed && m_go != null && m_go.Alive;
+        public bool isActiveAndEnabled => m_enabled && Alive;
     }
 
     public class MonoBehaviour : Behaviour

@@ -71,7 +71,7 @@ namespace UnityEngine
             Scheduler.RunInvokes();
             Scheduler.RunCoroutines();
             foreach (Component c in Lifecycle.live.ToArray())
-                if (!c.m_destroyed && c.m_go != null && c.m_go.Alive && (!(c is Behaviour b) || b.enabled)) Lifecycle.Guard(c.EngineUpdate);
+                if (Eligible(c)) Lifecycle.Guard(c.EngineUpdate);
             Lifecycle.Guard(PhysicsWorld.Step);
             foreach (Component c in Lifecycle.live.ToArray())
                 if (c is MonoBehaviour mb && mb.m_started && mb.isActiveAndEnabled) Lifecycle.Call(mb, Lifecycle.LateUpdate);
@@ -180,7 +180,7 @@ namespace UnityEngine
 
         static PointerEventData EventData() => new PointerEventData(EventSystem.current) { position = pointerPos };
 
-        static bool Eligible(Component c) => !c.m_destroyed && c.m_go != null && c.m_go.Alive && (!(c is Behaviour b) || b.enabled);
+        static bool Eligible(Component c) => c.Alive && (!(c is Behaviour b) || b.enabled);
         static GameObject Nearest<T>(GameObject go)
         {
             for (Transform t = go.m_transform; t != null; t = t.m_parent)

@@ -11,13 +11,20 @@ namespace UnityEngine
     {
         internal const int Awake = 0, OnEnable = 1, Start = 2, Update = 3, LateUpdate = 4, OnDisable = 5, OnDestroy = 6;
         static readonly string[] names = { "Awake", "OnEnable", "Start", "Update", "LateUpdate", "OnDisable", "OnDestroy" };
-        static readonly Dictionary<Type, MethodInfo[]> cache = new Dictionary<Type, MethodInfo[]>();
+        static readonly Dictionary<(Type, string, bool), MethodInfo> methods = new Dictionary<(Type, string, bool), MethodInfo>();
         internal static readonly List<Component> live = new List<Component>();
         const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
         internal static void Reset() { live.Clear(); }
 
+        // Looked up once per type, name and arity allowed: lifecycle calls, Invoke and SendMessage all come here.
         internal static MethodInfo FindMethod(Type t, string name, bool oneArgAllowed)
+        {
+            var key = (t, name, oneArgAllowed);
+            if (!methods.TryGetValue(key, out MethodInfo m)) methods[key] = m = Search(t, name, oneArgAllowed);
+            return m;
+        }
+        static MethodInfo Search(Type t, string name, bool oneArgAllowed)
         {
             for (; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
                 foreach (MethodInfo m in t.GetMethods(Flags))
@@ -28,17 +35,6 @@ namespace UnityEngine
                     }
             return null;
         }
-        static MethodInfo Method(Component c, int which)
-        {
-            Type t = c.GetType();
-            if (!cache.TryGetValue(t, out MethodInfo[] ms))
-            {
-                ms = new MethodInfo[names.Length];
-                for (int i = 0; i < names.Length; i++) ms[i] = FindMethod(t, names[i], false);
-                cache[t] = ms;
-            }
-            return ms[which];
-        }
 
         internal static object Call(Component c, MethodInfo m, object[] args = null)
         {
@@ -48,7 +44,7 @@ namespace UnityEngine
         internal static void Call(Component c, int which)
         {
             if (!(c is MonoBehaviour mb)) return;
-            MethodInfo m = Method(c, which);
+            MethodInfo m = FindMethod(c.GetType(), names[which], false);
             if (m == null) return;
             object r = Call(c, m);
             if (which == Start && r is IEnumerator e && mb.isActiveAndEnabled) Scheduler.StartCoroutine(mb, e);

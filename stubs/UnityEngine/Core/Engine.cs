@@ -293,16 +293,11 @@ namespace UnityEngine
                 {
                     if (f.IsInitOnly || f.IsLiteral) continue;
                     Type ft = f.FieldType;
-                    if (typeof(Delegate).IsAssignableFrom(ft) || IsUnityEvent(ft) || KeepOwn(ft)) continue;
+                    if (typeof(Delegate).IsAssignableFrom(ft) || typeof(Events.UnityEventBase).IsAssignableFrom(ft) || KeepOwn(ft)) continue;
                     l.Add(f);
                 }
             fieldCache[type] = l;
             return l;
-        }
-        static bool IsUnityEvent(Type t)
-        {
-            for (; t != null; t = t.BaseType) if (t.FullName == "UnityEngine.Events.UnityEventBase") return true;
-            return false;
         }
         // Non-serializable containers (dictionaries, sets, queues...) keep the new instance's own, like Unity.
         static bool KeepOwn(Type t) => !t.IsArray && !IsList(t) && typeof(IEnumerable).IsAssignableFrom(t) && t != typeof(string) && !typeof(Object).IsAssignableFrom(t);

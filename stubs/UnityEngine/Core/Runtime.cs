@@ -289,32 +289,20 @@ namespace UnityEngine
             string text = null, image = null, toggle = null, slider = null, button = null;
             foreach (Component c in go.comps)
             {
-                if (Is(c, "UnityEngine.UI.Text"))
-                    text = " Text \"" + (Get(c, "text") as string ?? "").Replace("\r", "").Replace("\n", "\\n") + "\"";
-                else if (Is(c, "UnityEngine.UI.Image") && Get(c, "sprite") is Object s && s != null)
-                    image = " Image sprite=" + s.name;
-                else if (Is(c, "UnityEngine.UI.Toggle"))
-                    toggle = Get(c, "isOn") is true ? " Toggle on" : " Toggle off";
-                else if (Is(c, "UnityEngine.UI.Slider"))
-                    slider = " Slider " + Convert.ToSingle(Get(c, "value") ?? 0f).ToString("0.###", CultureInfo.InvariantCulture);
-                else if (Is(c, "UnityEngine.UI.Button"))
+                if (c is UI.Text t)
+                    text = " Text \"" + (t.text ?? "").Replace("\r", "").Replace("\n", "\\n") + "\"";
+                else if (c is UI.Image i && i.sprite != null)
+                    image = " Image sprite=" + i.sprite.name;
+                else if (c is UI.Toggle tg)
+                    toggle = tg.isOn ? " Toggle on" : " Toggle off";
+                else if (c is UI.Slider s)
+                    slider = " Slider " + s.value.ToString("0.###", CultureInfo.InvariantCulture);
+                else if (c is UI.Button)
                     button = " [Button]";
             }
             sb.Append(text).Append(image).Append(toggle).Append(slider).Append(button);
             sb.Append('\n');
             foreach (Transform ch in go.m_transform.m_children.ToArray()) Write(sb, ch.m_go, depth + 1);
-        }
-        static bool Is(object o, string fullName)
-        {
-            for (Type t = o.GetType(); t != null; t = t.BaseType) if (t.FullName == fullName) return true;
-            return false;
-        }
-        static object Get(object o, string member)
-        {
-            Type t = o.GetType();
-            PropertyInfo p = t.GetProperty(member, BindingFlags.Instance | BindingFlags.Public);
-            if (p != null && p.GetIndexParameters().Length == 0) return p.GetValue(o);
-            return t.GetField(member, BindingFlags.Instance | BindingFlags.Public)?.GetValue(o);
         }
     }
 }

@@ -268,13 +268,7 @@ namespace UnityEngine
             t.localPosition = st.localPosition; t.localRotation = st.localRotation; t.localScale = st.localScale;
             if (st is RectTransform sr) ((RectTransform)t).sizeDelta = sr.sizeDelta;
             foreach (Component c in src.comps)
-            {
-                if (c is Transform) continue;
-                Component nc = (Component)Activator.CreateInstance(c.GetType(), true);
-                nc.m_go = go;
-                go.comps.Add(nc);
-                map[c] = nc;
-            }
+                if (!(c is Transform)) map[c] = go.AddComponentDetached(c.GetType());
             foreach (Transform ch in st.m_children)
             {
                 GameObject cc = CopyObject(ch.m_go, map);

@@ -84,7 +84,7 @@ namespace UnityEngine
         public GameObject(string name, params Type[] components) : this(name, false, Array.IndexOf(components, typeof(RectTransform)) >= 0)
         {
             SceneManager.AddRoot(this);
-            foreach (Type t in components) if (t != typeof(RectTransform) && t != typeof(Transform)) AddComponent(t);
+            foreach (Type t in components) AddComponent(t);
         }
         internal GameObject(string name, bool detached, bool rect)
         {
@@ -115,14 +115,11 @@ namespace UnityEngine
         {
             if (type == null || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract)
                 throw new ArgumentException("AddComponent: not a component type: " + type);
-            if (type == typeof(RectTransform)) return MakeRect();
-            if (type == typeof(Transform)) return m_transform;
-            Component c = (Component)Activator.CreateInstance(type, true);
-            c.m_go = this;
-            comps.Add(c);
-            if (Alive) Lifecycle.ComponentAlive(c);
+            Component c = AddComponentDetached(type);
+            if (!(c is Transform) && Alive) Lifecycle.ComponentAlive(c);   // a transform is not a new component
             return c;
         }
+        // The component without lifecycle calls (prefab parsing, Instantiate's copies).
         internal Component AddComponentDetached(Type type)
         {
             if (type == typeof(RectTransform)) return MakeRect();

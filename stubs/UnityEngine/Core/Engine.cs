@@ -260,7 +260,7 @@ namespace UnityEngine
         }
         static GameObject CopyObject(GameObject src, Dictionary<Object, Object> map)
         {
-            var go = new GameObject(src.name, true, src.m_transform is RectTransform) { tag = src.tag, layer = src.layer };
+            var go = new GameObject(src.name, src.m_transform is RectTransform) { tag = src.tag, layer = src.layer };
             if (!src.activeSelf) go.SetActive(false);
             map[src] = go;
             Transform st = src.m_transform, t = go.m_transform;

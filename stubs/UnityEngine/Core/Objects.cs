@@ -80,13 +80,14 @@ namespace UnityEngine
         public int layer;
 
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name) : this(name, false, false) { SceneManager.AddRoot(this); }
-        public GameObject(string name, params Type[] components) : this(name, false, Array.IndexOf(components, typeof(RectTransform)) >= 0)
+        public GameObject(string name) : this(name, false) { SceneManager.AddRoot(this); }
+        public GameObject(string name, params Type[] components) : this(name, Array.IndexOf(components, typeof(RectTransform)) >= 0)
         {
             SceneManager.AddRoot(this);
             foreach (Type t in components) AddComponent(t);
         }
-        internal GameObject(string name, bool detached, bool rect)
+        // In no scene: the public constructors then add it as a root of the active scene.
+        internal GameObject(string name, bool rect)
         {
             this.name = name;
             m_transform = rect ? new RectTransform() : new Transform();

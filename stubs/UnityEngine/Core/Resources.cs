@@ -189,7 +189,7 @@ namespace UnityEngine
         {
             var objects = new Dictionary<string, GameObject>();
             var pending = new List<Pending>();
-            var root = new GameObject(rootName, true, false);
+            var root = new GameObject(rootName, false);
             objects[""] = root;
             bool rect = false;
             string[] lines = text.Replace("\r\n", "\n").Split('\n');
@@ -238,7 +238,7 @@ namespace UnityEngine
             if (objects.TryGetValue(path, out GameObject go)) return go;
             int slash = path.LastIndexOf('/');
             GameObject parent = Get(objects, slash < 0 ? "" : path.Substring(0, slash), rect);
-            go = new GameObject(path.Substring(slash + 1), true, rect);
+            go = new GameObject(path.Substring(slash + 1), rect);
             go.m_transform.m_parent = parent.m_transform;
             parent.m_transform.m_children.Add(go.m_transform);
             return objects[path] = go;

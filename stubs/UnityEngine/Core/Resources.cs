@@ -191,7 +191,6 @@ namespace UnityEngine
             var pending = new List<Pending>();
             var root = new GameObject(rootName, false);
             objects[""] = root;
-            bool rect = false;
             string[] lines = text.Replace("\r\n", "\n").Split('\n');
             for (int n = 0; n < lines.Length; n++)
             {
@@ -201,14 +200,12 @@ namespace UnityEngine
                 int colon = line.IndexOf(':');
                 if (colon < 0) throw new FormatException(where + ": expected 'path: ...'");
                 string path = line.Substring(0, colon).Trim().Trim('/');
-                GameObject go = Get(objects, path, rect);
+                GameObject go = Get(objects, path, root.m_transform is RectTransform);   // a UI root's objects are UI objects
                 Component current = null;
                 foreach (var tok in Tokenize(line.Substring(colon + 1), where))
                 {
                     if (tok.Value == null)
                     {
-                        if (tok.Key == "RectTransform") { current = go.MakeRect(); if (go == root) rect = true; continue; }
-                        if (tok.Key == "Transform") { current = go.m_transform; continue; }
                         Type t = Runtime.ResolveType(tok.Key);
                         if (t == null) throw new FormatException(where + ": unknown component type '" + tok.Key + "'");
                         current = go.AddComponentDetached(t);

@@ -254,8 +254,8 @@ namespace UnityEngine
             switch (key)
             {
                 case "tag": go.tag = value; break;
-                case "layer": go.layer = int.Parse(value, CultureInfo.InvariantCulture); break;
-                case "active": go.SetActive(bool.Parse(value)); break;
+                case "layer": go.layer = (int)Convert(value, typeof(int), null, where); break;
+                case "active": go.SetActive((bool)Convert(value, typeof(bool), null, where)); break;
                 case "position": go.m_transform.localPosition = (Vector3)Convert(value, typeof(Vector3), null, where); break;
                 case "rotation": go.m_transform.localRotation = Quaternion.Euler((Vector3)Convert(value, typeof(Vector3), null, where)); break;
                 case "scale": go.m_transform.localScale = (Vector3)Convert(value, typeof(Vector3), null, where); break;

@@ -31,7 +31,7 @@ namespace UnityEngine.SceneManagement
         // gets the default Main Camera and the objects recorded for it (Runtime.Spawn / Runtime.AddToScene).
         public static void LoadScene(string sceneName)
         {
-            foreach (GameObject root in active.roots.ToArray()) Lifecycle.Guard(() => Lifecycle.Destroy(root));
+            DestroyRoots(active);
             active = new SceneData(sceneName);
             var cam = new GameObject("Main Camera") { tag = "MainCamera" };
             cam.transform.position = new Vector3(0, 1, -10);
@@ -41,10 +41,14 @@ namespace UnityEngine.SceneManagement
 
         internal static void Reset()
         {
-            foreach (GameObject root in active.roots.ToArray()) Lifecycle.Guard(() => Lifecycle.Destroy(root));
-            foreach (GameObject root in dontDestroy.roots.ToArray()) Lifecycle.Guard(() => Lifecycle.Destroy(root));
+            DestroyRoots(active);
+            DestroyRoots(dontDestroy);
             active = new SceneData("");
             dontDestroy = new SceneData("DontDestroyOnLoad");
+        }
+        static void DestroyRoots(SceneData scene)
+        {
+            foreach (GameObject root in scene.roots.ToArray()) Lifecycle.Guard(() => Lifecycle.Destroy(root));
         }
 
         internal static void AddRoot(GameObject go)

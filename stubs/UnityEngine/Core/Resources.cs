@@ -111,9 +111,10 @@ namespace UnityEngine
             }
             if (!Directory.Exists(dir)) return result;
             string stem = segs[segs.Length - 1];
-            foreach (string f in Directory.GetFiles(dir)) if (Path.GetFileNameWithoutExtension(f) == stem) result.Add(f);
+            string[] files = Directory.GetFiles(dir);
+            foreach (string f in files) if (Path.GetFileNameWithoutExtension(f) == stem) result.Add(f);
             if (result.Count == 0)
-                foreach (string f in Directory.GetFiles(dir))
+                foreach (string f in files)
                     if (string.Equals(Path.GetFileNameWithoutExtension(f), stem, StringComparison.OrdinalIgnoreCase)) result.Add(f);
             return result;
         }

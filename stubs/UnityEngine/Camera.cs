@@ -10,9 +10,8 @@ namespace UnityEngine
         {
             get
             {
-                foreach (var go in GameObject.FindGameObjectsWithTag("MainCamera"))
+                foreach (var go in GameObject.FindGameObjectsWithTag("MainCamera"))   // active objects only
                 {
-                    if (go == null || !go.activeInHierarchy) continue;
                     var cam = go.GetComponent<Camera>();
                     if (cam != null && cam.enabled) return cam;
                 }

@@ -66,12 +66,11 @@ namespace UnityEngine
 
         internal static void Reset() { touching = new HashSet<(Collider, Collider)>(); }
 
-        internal static bool Live(Collider c) => c != null && c.enabled && c.gameObject != null && c.gameObject.activeInHierarchy;
-
+        // The enabled colliders (FindObjectsOfType gives only those of active objects).
         internal static List<Collider> LiveColliders()
         {
             var list = new List<Collider>();
-            foreach (var c in Object.FindObjectsOfType<Collider>()) if (Live(c)) list.Add(c);
+            foreach (var c in Object.FindObjectsOfType<Collider>()) if (c.enabled) list.Add(c);
             return list;
         }
 

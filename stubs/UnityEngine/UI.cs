@@ -38,8 +38,6 @@ namespace UnityEngine.UI
 
     public class Toggle : Selectable, IPointerClickHandler
     {
-        public class ToggleEvent : UnityEvent<bool> { }
-        public ToggleEvent onValueChanged = new ToggleEvent();
         bool m_IsOn;
         ToggleGroup m_Group;
 
@@ -55,17 +53,15 @@ namespace UnityEngine.UI
         // As Unity: turning on turns the group's others off; a group without allowSwitchOff keeps its last toggle on.
         void Set(bool value)
         {
-            bool old = m_IsOn;
             m_IsOn = value;
             if (m_Group != null && (m_IsOn || (!m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff)))
             {
                 m_IsOn = true;
                 m_Group.NotifyToggleOn(this);
             }
-            if (m_IsOn != old) onValueChanged.Invoke(m_IsOn);
         }
 
-        internal void SetOffFromGroup() { if (!m_IsOn) return; m_IsOn = false; onValueChanged.Invoke(false); }
+        internal void SetOffFromGroup() { m_IsOn = false; }
 
         public virtual void OnPointerClick(PointerEventData eventData) { if (IsInteractable()) isOn = !isOn; }
     }

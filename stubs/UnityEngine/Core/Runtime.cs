@@ -46,9 +46,7 @@ namespace UnityEngine
             Reset();
             SceneManager.LoadScene(scene);
             if (components == null || components.Length == 0) return null;
-            var go = new GameObject(components[0].Name);
-            foreach (Type t in components) go.AddComponent(t);
-            return go;
+            return new GameObject(components[0].Name, components);
         }
 
         public static void Frame(float dt = 1f / 30f)

@@ -5,6 +5,7 @@ using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 static class Program
 {
@@ -36,6 +37,8 @@ static class Program
                     case "drag": Runtime.Drag(a[1], F(a[2]), F(a[3])); break;
                     case "key": Runtime.Key(a[1]); break;
                     case "spawn": Runtime.Spawn(a[1], new Vector3(F(a[2]), F(a[3]), F(a[4])), a.Length > 5 ? a[5] : null, a.Skip(6).ToArray()); break;
+                    case "scene": SceneManager.LoadScene(a[1]); break;
+                    case "place": Runtime.AddToScene(a[1], a[2], new Vector3(F(a[3]), F(a[4]), F(a[5])), a.Length > 6 ? a[6] : null, a.Skip(7).ToArray()); break;
                     case "quit": return;
                     default: Console.WriteLine("unknown command: " + a[0]); break;
                 }

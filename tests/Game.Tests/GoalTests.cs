@@ -65,7 +65,7 @@ namespace Game.Tests
         public void DefendCountdownWinsWithHpStars()
         {
             TestGame.Boot();
-            TestGame.Fight(2);
+            TestGame.Fight(6);
             Assert.Equal("防御时间: 130秒", TestGame.Text("GUI/FightPanel(Clone)/DefendBack/Text"));
             Hurt(Player, Player.data.hp * 3 / 10);
             Player.data.def = 100000;
@@ -74,6 +74,7 @@ namespace Game.Tests
             Runtime.Step(12f);
             Assert.True(Result.isWin);
             Assert.Equal(new[] { true, true, false }, Lit());
+            Assert.Equal(new[] { "防守这个区域", "剩余血量60%", "剩余血量90%" }, StarTexts());
         }
 
         [Fact]

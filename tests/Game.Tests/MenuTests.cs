@@ -19,14 +19,14 @@ namespace Game.Tests
             Assert.Equal("消灭所有敌人\n剩余血量50%\n消灭Boss\n", TestGame.Text(TestGame.Main + "Info/TaskText"));
             string[,] picks = { { "2", "第2关 死守阵地", "防守这个区域\n" },
                 { "3", "第3关 摧毁雷达站", "摧毁目标\n到达撤离点\n剩余血量60%\n" },
-                { "5", "第5关 斩首行动", "解救人质\n剩余血量40%\n消灭Boss\n" } };
-            for (int i = 0; i < 3; i++)
+                { "5", "第5关 斩首行动", "解救人质\n剩余血量40%\n消灭Boss\n" }, { "6", "第6关 最后防线", "防守这个区域\n" } };
+            for (int i = 0; i < picks.GetLength(0); i++)
             {
                 Runtime.Click(TestGame.Main + "Level1/point" + picks[i, 0]);
                 Assert.Equal(picks[i, 1], TestGame.Text(TestGame.Main + "Info/TaskName"));
                 Assert.Equal(picks[i, 2], TestGame.Text(TestGame.Main + "Info/TaskText"));
             }
-            Assert.Equal(5, UserData.currentLevel);
+            Assert.Equal(6, UserData.currentLevel);
 
             Runtime.Click(TestGame.Main + "RightBtn");
             Assert.Equal("后面的关卡未开放", TestGame.Tip());

@@ -70,7 +70,7 @@ namespace UnityEngine
             Scheduler.RunCoroutines();
             foreach (Component c in Lifecycle.live.ToArray())
                 if (Eligible(c)) Lifecycle.Guard(c.EngineUpdate);
-            Lifecycle.Guard(PhysicsWorld.Step);
+            if (Time.timeScale > 0f) Lifecycle.Guard(PhysicsWorld.Step); // no physics at time scale 0, as in Unity
             foreach (Component c in Lifecycle.live.ToArray())
                 if (c is MonoBehaviour mb && mb.m_started && mb.isActiveAndEnabled) Lifecycle.Call(mb, Lifecycle.LateUpdate);
             Scheduler.RunDestroys();
@@ -266,7 +266,7 @@ namespace UnityEngine
         }
 
         // The active objects under path (default: every active UI root, i.e. one with a RectTransform), one a line,
-        // indented two spaces per depth, with Text, Image sprite, Toggle, Slider and Button marks.
+        // indented two spaces per depth, with Text, Image sprite (and colour when not white), Toggle, Slider and Button marks.
         public static string Show(string path = null)
         {
             var sb = new StringBuilder();
@@ -289,8 +289,8 @@ namespace UnityEngine
             {
                 if (c is UI.Text t)
                     text = " Text \"" + (t.text ?? "").Replace("\r", "").Replace("\n", "\\n") + "\"";
-                else if (c is UI.Image i && i.sprite != null)
-                    image = " Image sprite=" + i.sprite.name;
+                else if (c is UI.Image i && (i.sprite != null || i.color != Color.white))
+                    image = " Image" + (i.sprite != null ? " sprite=" + i.sprite.name : "") + (i.color != Color.white ? " color=" + i.color : "");
                 else if (c is UI.Toggle tg)
                     toggle = tg.isOn ? " Toggle on" : " Toggle off";
                 else if (c is UI.Slider s)

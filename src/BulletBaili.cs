@@ -123,7 +123,8 @@ public class BulletBaili : MonoBehaviour
 
         if (other.gameObject.tag == "Untagged")//如果是墙体
         {
-            Vector2 hitPoint = other.contacts[0].point;                 
+            // The world contact point is moved and turned into the wall's space; the scale follows.
+            Vector2 hitPoint = other.transform.InverseTransformDirection(other.contacts[0].point - other.transform.position);
             // Divides by the wall's scale, e.g. contact x 3 on scale x 2 gives 1.5.
             hitPoint = new Vector2(hitPoint.x / other.gameObject.transform.localScale.x, hitPoint.y / other.gameObject.transform.localScale.y);
 

@@ -35,9 +35,9 @@ public class Crystal : MonoBehaviour {
     {
         print("Hit");
         currentHp -= damage;
-        // The fight panel's reference is cleared at once, while the bar update, sound, explosion
-        // and destroy wait 0.2 s in Hide.
-        if (currentHp <= 0)
+        // The hit that first takes it to zero clears the fight panel's reference at once, while the
+        // bar update, sound, explosion and destroy wait 0.2 s in Hide; later hits schedule nothing.
+        if (currentHp <= 0 && currentHp + damage > 0)
         {
             Hotfix.IO.panelManager.GetPanelInfo(PanelType.FightPanel).container.GetComponent<FightPanel>().guanka.crystal = null;
             Invoke("Hide", 0.2f);

@@ -8,7 +8,12 @@ public class DataManager : MonoBehaviour
 
     public static void LoadTable(string file)
     {
-        LoadString((Resources.Load("Data/" + file) as TextAsset).text, file);
+        // A missing table loads nothing, so the caller's GetList check takes its error path.
+        TextAsset asset = Resources.Load("Data/" + file) as TextAsset;
+        if (asset != null)
+        {
+            LoadString(asset.text, file);
+        }
     }
     //从配置文件加载配置表
     public static void LoadString(string str, string fileName)

@@ -411,12 +411,14 @@ public class FightPanel : MonoBehaviour
             }
             timeTaskText.text = string.Format("<color={0}>{1}</color> 秒内到达撤离点", color, guanka.timeS - guankaTime);
 
-            // When time runs out, the failure panel opens, but the loop below keeps calling itself
-            // every second.
+            // When time runs out, every pending Invoke stops, as in ShowWin, so neither the failure
+            // panel nor a win can follow; the failure panel opens once.
             if (guanka.timeS - guankaTime <= 0)
             {
+                CancelInvoke();
                 var info = (Info)Hotfix.IO.panelManager.OpenPanel(PanelType.TaskPanel);
                 info.container.GetComponent<TaskPanel>().InitPanel(false, null, null);
+                return;
             }
             Invoke("CheckTime", 1f);
         }

@@ -33,6 +33,10 @@ public class LogUI : MonoBehaviour {
 	/// </summary>
 	private static bool working = false;
 	private static int errorNum = 0;
+	/// <summary>
+	/// Set by the log callback, which may run on any thread; Update shows the error button.
+	/// </summary>
+	private static bool newError = false;
 
 	public static string errorLog = "";
 
@@ -80,12 +84,17 @@ public class LogUI : MonoBehaviour {
 
 		gameObject.SetActive (true);
 		errorButtonText.transform.parent.gameObject.SetActive (false);
+		newError = false;
 
 		//初始化FPS需要的变量
 		m_LastUpdateShowTime = Time.realtimeSinceStartup;
 	}
 
 	void Update(){
+		if (newError) {
+			newError = false;
+			errorButtonText.transform.parent.gameObject.SetActive (true);
+		}
 		allTime += Time.deltaTime;
 		int allTimeInt = (int)allTime;
 		if (checkTime != allTimeInt) {
@@ -132,16 +141,19 @@ public class LogUI : MonoBehaviour {
 			// The time is taken when clicked, not when logged, and is the same on every row.
 			string timeStr = GetNumString (t.Hour.ToString())+":"+GetNumString (t.Minute.ToString())+":"+GetNumString (t.Second.ToString())+" "+userId+" ";
 
-			int i2 = 0;
-			int length = logList.Count;
-			// Only the last 999 entries are listed, and rows keep their logList index. With 1200
-			// entries, rows 201 to 1199 are shown.
-			if (length > 999) {
-				i2 = length - 999;
-			}
+			// The log callback adds from other threads, so the lists are read under its lock.
+			lock (logList) {
+				int i2 = 0;
+				int length = logList.Count;
+				// Only the last 999 entries are listed, and rows keep their logList index. With 1200
+				// entries, rows 201 to 1199 are shown.
+				if (length > 999) {
+					i2 = length - 999;
+				}
 
-			for (int i = i2; i < length; i++) {
-				Add (i + " " + timeStr + logList [i]);
+				for (int i = i2; i < length; i++) {
+					Add (i + " " + timeStr + logList [i]);
+				}
 			}
 			Invoke ("SetValue", 1);
 
@@ -159,9 +171,11 @@ public class LogUI : MonoBehaviour {
 			DateTime t = DateTime.Now;
 			string timeStr = GetNumString (t.Hour.ToString())+":"+GetNumString (t.Minute.ToString())+":"+GetNumString (t.Second.ToString())+" "+userId+" ";
 
-			for (int i = 0; i < errorLogList.Count; i++) {
-				int errorIndex = errorLogList [i];
-				AddError (errorIndex + " " + timeStr + logList [errorIndex]);
+			lock (logList) {
+				for (int i = 0; i < errorLogList.Count; i++) {
+					int errorIndex = errorLogList [i];
+					AddError (errorIndex + " " + timeStr + logList [errorIndex]);
+				}
 			}
 
 			if (errorLog != "") {
@@ -199,14 +213,18 @@ public class LogUI : MonoBehaviour {
 			return;
 
 		string log = type.ToString () + ": condition: " + condition + "\n\r" + "stackTrace: " + stackTrace;
-		logList.Add (log);
-		// The "error" match is case-sensitive, so any message whose text contains it is counted as
-		// an error.
-		if (log.IndexOf ("error") > -1 || type == LogType.Error || type == LogType.Exception) {
-			// Stores an index into logList, so logList must not be reordered or trimmed.
-			errorLogList.Add (logList.Count - 1);
-			errorNum++;
-			instance.errorButtonText.transform.parent.gameObject.SetActive (true);
+		// This runs on whichever thread logged: the lists change under a lock, and no engine call
+		// is made here.
+		lock (logList) {
+			logList.Add (log);
+			// The "error" match is case-sensitive, so any message whose text contains it is counted as
+			// an error.
+			if (log.IndexOf ("error") > -1 || type == LogType.Error || type == LogType.Exception) {
+				// Stores an index into logList, so logList must not be reordered or trimmed.
+				errorLogList.Add (logList.Count - 1);
+				errorNum++;
+				newError = true;
+			}
 		}
 	}
 

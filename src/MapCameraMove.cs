@@ -70,10 +70,9 @@ public class MapCameraMove : MonoBehaviour
     /// </summary>
     public bool IsPointerOverGameObject()
     {
-        if (Application.platform == RuntimePlatform.Android)
+        if (Input.touchCount > 0)
         {
-            // Reads touch 0, which exists only while a touch is active, as in the one-touch
-            // branch.
+            // A touch is tested by its finger on every touch platform; the mouse pointer otherwise.
             return UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId);
         }
         else

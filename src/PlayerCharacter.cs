@@ -60,7 +60,10 @@ public class PlayerCharacter : CharacterBase<TankData>
         {
             point.SetActive(false);
             boss.SetActive(true);
-            door.SetActive(true);
+            if (door != null)
+            {
+                door.SetActive(true);
+            }
         }
         else
         {

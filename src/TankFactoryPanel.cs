@@ -346,6 +346,7 @@ public class TankFactoryPanel : MonoBehaviour
         GameUtil.SetBackground($"+", equip2.transform.Find("Image").GetComponent<Image>(), AssetType.Image);
         GameUtil.SetBackground($"+", equip3.transform.Find("Image").GetComponent<Image>(), AssetType.Image);
         GameUtil.SetBackground($"+", equip4.transform.Find("Image").GetComponent<Image>(), AssetType.Image);
+        GameUtil.SetBackground($"+", equip5.transform.Find("Image").GetComponent<Image>(), AssetType.Image);
         if (current == null)
         {
             return;
@@ -464,6 +465,7 @@ public class TankFactoryPanel : MonoBehaviour
             tankeNameText.text = data.name;
             // The last line always shows 0/4 whatever is fitted.
             infoText.text = $"{data.hp}\n{data.def}\n{data.attack}\n\n{data.speed}\n{0}/4";
+            GameUtil.SetBackground(data.id.ToString(), icon, AssetType.TankIcon, AssetType.TankImage);
             //刷新装备信息
             if (UserData.currentTank != null && UserData.currentTank.id == current.id)
             {
@@ -473,7 +475,6 @@ public class TankFactoryPanel : MonoBehaviour
             // Selecting a tank also makes it the deployed tank and saves that choice.
             UserData.currentTank = current;
 
-            GameUtil.SetBackground(data.id.ToString(), icon, AssetType.TankIcon, AssetType.TankImage);
             //保存
             gamedataManager.SaveUserData($"user");
             InitRefresh();

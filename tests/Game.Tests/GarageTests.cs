@@ -17,6 +17,7 @@ namespace Game.Tests
             UserData.tankDict.Remove("5");
             TankFactoryPanel p = Garage.Open();
             Assert.Equal("VN-4装甲车【初级】", TestGame.Text(G + "Tank/Text"));
+            Assert.Equal("1", p.icon.sprite.name);
             Garage.Mark(1, Color.white, "出战中图标");
             Garage.Mark(2, Color.white, "灰星星");
             Garage.Mark(5, Color.black, "灰星星");
@@ -58,7 +59,12 @@ namespace Game.Tests
         public void ClickingAFilledSlotPutsItsItemBackInTheBag()
         {
             TestGame.Boot();
+            UserData.tankDict["1"].equipDict["5"] = 3;
             TankFactoryPanel p = Garage.Open();
+            Image slot5 = p.equip5.transform.Find("Image").GetComponent<Image>();
+            Assert.Equal("3", slot5.sprite.name);
+            Runtime.Click(G + "5");
+            Assert.Equal("+", slot5.sprite.name);
             Runtime.Click(G + "1");
             Assert.True(p.equip.activeSelf);
             Assert.Equal(11, UserData.equipIdList["1"]);

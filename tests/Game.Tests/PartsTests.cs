@@ -98,8 +98,8 @@ namespace Game.Tests
                 Debug.LogError("bad thing");
                 Assert.Equal(n + 2, LogUI.logList.Count);
                 Assert.StartsWith("Log: condition: [LogTool]hello", LogUI.logList[n]);
-                Assert.True(ui.errorButtonText.transform.parent.gameObject.activeSelf);
                 Runtime.Step(1f);
+                Assert.True(ui.errorButtonText.transform.parent.gameObject.activeSelf);
                 Assert.Equal((errors + 1).ToString(), ui.errorButtonText.text);
 
                 ui.ClickShow();

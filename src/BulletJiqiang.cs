@@ -4,11 +4,11 @@ using UnityEngine;
 public class BulletJiqiang:MonoBehaviour
 {
     public int damage;
-    public int temp;
-    public void init(int damage,int temp)
+    public int team;
+    public void init(int damage,int team)
     {
         this.damage = damage;
-        this.temp = temp;
+        this.team = team;
     }
     void Start()
     {
@@ -20,16 +20,16 @@ public class BulletJiqiang:MonoBehaviour
 
     }
     /// <summary>
-    /// Called for each particle collision. temp 1 damages enemies and temp 2 damages the player.
+    /// Called for each particle collision. team 1 damages enemies and team 2 damages the player.
     /// </summary>
     public void OnParticleCollision(GameObject other)
     {
-        if (other.tag == "Enemy" && temp == 1)
+        if (other.tag == "Enemy" && team == 1)
         {
             other.GetComponent<EnemyCharacter>().Hit(damage);
         }
         else
-        if (other.tag == "Player"&&temp==2)
+        if (other.tag == "Player"&&team==2)
         {
             other.GetComponent<PlayerCharacter>().Hit(damage);
         }        

@@ -7,20 +7,20 @@ public class EquipData
     public string name;
     public int level;
     public SkillType skillType;
-    public List<int> soldList;
+    public List<int> slotList;
 
     public EquipData()
     {
 
     }
 
-    public EquipData(int id, string name, int level, SkillType skillType, List<int> soldList)
+    public EquipData(int id, string name, int level, SkillType skillType, List<int> slotList)
     {
         this.id = id;
         this.name = name;
         this.level = level;
         this.skillType = skillType;
-        this.soldList = soldList;
+        this.slotList = slotList;
     }
 }
 

@@ -2,7 +2,7 @@ using Hotfix;
 using UnityEngine;
 
 /// <summary>
-/// Auto-aiming machine gun; temp 1 means the player's gun firing at enemies, otherwise a gun that
+/// Auto-aiming machine gun; team 1 means the player's gun firing at enemies, otherwise a gun that
 /// targets the player.
 /// </summary>
 public class SkillJiQiang : MonoBehaviour
@@ -10,26 +10,18 @@ public class SkillJiQiang : MonoBehaviour
     private PlayerCharacter player;
     public GameObject fire;
     public int damage;
-    public int temp;
+    public int team;
 
-    public void init(int damage,int temp)
+    public void init(int damage,int team)
     {
         this.damage = damage;
-        this.temp = temp;
+        this.team = team;
     }
     void Start()
     {
         player = IO.characterManager.GetPlayer(UserData.currentTank.id);
         fire =  GameUtil.GetChildGameObject(gameObject, "2(Clone)", "kaihuo1");
-        fire.AddComponent<BulletJiqiang>();
-        if (temp == 1)
-        {
-            fire.GetComponent<BulletJiqiang>().init(damage, temp);
-        }
-        else
-        {
-            fire.GetComponent<BulletJiqiang>().init(damage, temp);
-        }
+        fire.AddComponent<BulletJiqiang>().init(damage, team);
         // Starts hidden; Update shows it only while a target exists.
         fire.SetActive(false);
     }
@@ -37,14 +29,14 @@ public class SkillJiQiang : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if(temp == 1)
+        if(team == 1)
         {
-            EnemyCharacter[] num = player.AttackRange();
-            if (num.Length != 0)
+            EnemyCharacter[] inRange = player.AttackRange();
+            if (inRange.Length != 0)
             {
                 fire.SetActive(true);
                 // Aims at the first enemy in range only.
-                fire.transform.parent.LookAt(num[0].transform.position);
+                fire.transform.parent.LookAt(inRange[0].transform.position);
                 if (!fire.GetComponent<AudioSource>().isPlaying)
                 {
                     Hotfix.IO.audioManager.PlayAudio("weapon_gatling_006", true, fire.GetComponent<AudioSource>());

@@ -47,7 +47,7 @@ public class TankEquipBtn : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
         }
         else
         {
-            if (!data.soldList.Contains(panel.sold))
+            if (!data.slotList.Contains(panel.slot))
             {
                 transform.Find("Icon").GetComponent<Image>().color = Color.grey;
                 GetComponent<LongClickButton>().interactable = false;
@@ -87,7 +87,7 @@ public class TankEquipBtn : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
             return;
         }
         // Slot 0 means no slot chosen.
-        if (panel.sold == 0)
+        if (panel.slot == 0)
         {
             Model.IO.tipsWindowManager.CreateTipsWindow("提示", "请先选择插槽");
             return;
@@ -107,7 +107,7 @@ public class TankEquipBtn : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
             Model.IO.tipsWindowManager.CreateTipsWindow("提示", "此坦克不支持安装此装备！");
             return;
         }
-        if (!this.data.soldList.Contains(panel.sold))
+        if (!this.data.slotList.Contains(panel.slot))
         {
             Model.IO.tipsWindowManager.CreateTipsWindow("提示", "此插槽不支持安装此装备！");
             return;
@@ -124,9 +124,9 @@ public class TankEquipBtn : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
             }
         }
         // The replaced part goes back to stock, created with count 1 if absent.
-        if (UserData.currentTank.equipDict.ContainsKey(panel.sold.ToString()))
+        if (UserData.currentTank.equipDict.ContainsKey(panel.slot.ToString()))
         {
-            var oldequipId = UserData.currentTank.equipDict[panel.sold.ToString()];
+            var oldequipId = UserData.currentTank.equipDict[panel.slot.ToString()];
             if (UserData.equipIdList.ContainsKey(oldequipId.ToString()))
             {
                 UserData.equipIdList[oldequipId.ToString()]++;
@@ -135,12 +135,12 @@ public class TankEquipBtn : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
             {
                 UserData.equipIdList.Add(oldequipId.ToString(), 1);
             }
-            UserData.currentTank.equipDict.Remove(panel.sold.ToString());
+            UserData.currentTank.equipDict.Remove(panel.slot.ToString());
             // currentTank and the tankDict entry are kept in step; both are edited since they may
             // be separate objects.
-            if (UserData.tankDict[UserData.currentTank.id.ToString()].equipDict.ContainsKey(panel.sold.ToString()))
+            if (UserData.tankDict[UserData.currentTank.id.ToString()].equipDict.ContainsKey(panel.slot.ToString()))
             {
-                UserData.tankDict[UserData.currentTank.id.ToString()].equipDict.Remove(panel.sold.ToString());
+                UserData.tankDict[UserData.currentTank.id.ToString()].equipDict.Remove(panel.slot.ToString());
                 
             }
         }
@@ -148,10 +148,10 @@ public class TankEquipBtn : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
         panel.equip.SetActive(false);
         panel.information.SetActive(true);
 
-        UserData.currentTank.equipDict.Add(panel.sold.ToString(), data.id);
-        if (!UserData.tankDict[UserData.currentTank.id.ToString()].equipDict.ContainsKey(panel.sold.ToString())) //添加到
+        UserData.currentTank.equipDict.Add(panel.slot.ToString(), data.id);
+        if (!UserData.tankDict[UserData.currentTank.id.ToString()].equipDict.ContainsKey(panel.slot.ToString())) //添加到
         {
-            UserData.tankDict[UserData.currentTank.id.ToString()].equipDict.Add(panel.sold.ToString(), data.id);
+            UserData.tankDict[UserData.currentTank.id.ToString()].equipDict.Add(panel.slot.ToString(), data.id);
 
         }
         InitRefresh();
@@ -182,7 +182,7 @@ public class TankEquipBtn : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
         // Null camera fits a Screen Space Overlay canvas.
         RectTransformUtility.ScreenPointToLocalPointInRectangle(panel.transform as RectTransform, eventData.position, null, out localPos);
         RectTransform rect = null;
-        switch (panel.sold)
+        switch (panel.slot)
         {
             case 1:
                 rect = panel.equip1.transform as RectTransform;

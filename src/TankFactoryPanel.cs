@@ -48,7 +48,7 @@ public class TankFactoryPanel : MonoBehaviour
     /// Slot number 1-5 of the last slot button pressed; 0 means no slot has been picked yet, and
     /// InitRefresh only refreshes the bag buttons once it is above 0.
     /// </summary>
-    public int sold;//按了第几个装备
+    public int slot;//按了第几个装备
     private void Awake()
     {
         information = GameUtil.GetChildGameObject(gameObject, "BG", "Tank", "Information");
@@ -88,7 +88,7 @@ public class TankFactoryPanel : MonoBehaviour
         {
             // Set before the null check, so the slot counts as chosen even when no tank is
             // selected.
-            sold = 1;
+            slot = 1;
             equip.SetActive(true);
             information.SetActive(false);
             if (current == null)
@@ -97,10 +97,10 @@ public class TankFactoryPanel : MonoBehaviour
             }
             if (UserData.tankDict.ContainsKey(current.id.ToString()))//如果有该坦克
             {
-                if (UserData.tankDict[current.id.ToString()].equipDict.ContainsKey(sold.ToString()))//如果该槽位有装备
+                if (UserData.tankDict[current.id.ToString()].equipDict.ContainsKey(slot.ToString()))//如果该槽位有装备
                 {
                     //将坦克装备放到装备背包中
-                    int equipID = UserData.tankDict[current.id.ToString()].equipDict[sold.ToString()];
+                    int equipID = UserData.tankDict[current.id.ToString()].equipDict[slot.ToString()];
                     // The bag maps equipment id (as a string) to a count, so a returned item
                     // either adds one to an existing entry or starts a new entry at 1.
                     if (UserData.equipIdList.ContainsKey(equipID.ToString()))
@@ -114,11 +114,11 @@ public class TankFactoryPanel : MonoBehaviour
                     //卸下装备
                     if (UserData.currentTank.id == current.id)
                     {
-                        UserData.currentTank.equipDict.Remove(sold.ToString());
+                        UserData.currentTank.equipDict.Remove(slot.ToString());
                     }
-                    if (UserData.tankDict[current.id.ToString()].equipDict.ContainsKey(sold.ToString()))
+                    if (UserData.tankDict[current.id.ToString()].equipDict.ContainsKey(slot.ToString()))
                     {
-                        UserData.tankDict[current.id.ToString()].equipDict.Remove(sold.ToString());
+                        UserData.tankDict[current.id.ToString()].equipDict.Remove(slot.ToString());
                     }
                     // Saved before the refresh, so the bag and slot change are stored even if
                     // redrawing fails.
@@ -133,7 +133,7 @@ public class TankFactoryPanel : MonoBehaviour
             }
         });
         equip2.onClick.AddListener(() => {
-            sold = 2;
+            slot = 2;
             equip.SetActive(true);
             information.SetActive(false);
             if (current == null)
@@ -142,10 +142,10 @@ public class TankFactoryPanel : MonoBehaviour
             }
             if (UserData.tankDict.ContainsKey(current.id.ToString()))//如果有该坦克
             {
-                if (UserData.tankDict[current.id.ToString()].equipDict.ContainsKey(sold.ToString()))//如果该槽位有装备
+                if (UserData.tankDict[current.id.ToString()].equipDict.ContainsKey(slot.ToString()))//如果该槽位有装备
                 {
                     //将坦克装备放到装备背包中
-                    int equipID = UserData.tankDict[current.id.ToString()].equipDict[sold.ToString()];
+                    int equipID = UserData.tankDict[current.id.ToString()].equipDict[slot.ToString()];
                     if (UserData.equipIdList.ContainsKey(equipID.ToString()))
                     {
                         UserData.equipIdList[equipID.ToString()]++;
@@ -157,11 +157,11 @@ public class TankFactoryPanel : MonoBehaviour
                     //卸下装备
                     if (UserData.currentTank.id == current.id)
                     {
-                        UserData.currentTank.equipDict.Remove(sold.ToString());
+                        UserData.currentTank.equipDict.Remove(slot.ToString());
                     }
-                    if (UserData.tankDict[current.id.ToString()].equipDict.ContainsKey(sold.ToString()))
+                    if (UserData.tankDict[current.id.ToString()].equipDict.ContainsKey(slot.ToString()))
                     {
-                        UserData.tankDict[current.id.ToString()].equipDict.Remove(sold.ToString());
+                        UserData.tankDict[current.id.ToString()].equipDict.Remove(slot.ToString());
                     }
                     gamedataManager.SaveUserData($"user");
                 }
@@ -174,7 +174,7 @@ public class TankFactoryPanel : MonoBehaviour
             }
         });
         equip3.onClick.AddListener(() => {
-            sold = 3;
+            slot = 3;
             equip.SetActive(true);
             information.SetActive(false);
             if (current == null)
@@ -183,10 +183,10 @@ public class TankFactoryPanel : MonoBehaviour
             }
             if (UserData.tankDict.ContainsKey(current.id.ToString()))//如果有该坦克
             {
-                if (UserData.tankDict[current.id.ToString()].equipDict.ContainsKey(sold.ToString()))//如果该槽位有装备
+                if (UserData.tankDict[current.id.ToString()].equipDict.ContainsKey(slot.ToString()))//如果该槽位有装备
                 {
                     //将坦克装备放到装备背包中
-                    int equipID = UserData.tankDict[current.id.ToString()].equipDict[sold.ToString()];
+                    int equipID = UserData.tankDict[current.id.ToString()].equipDict[slot.ToString()];
                     if (UserData.equipIdList.ContainsKey(equipID.ToString()))
                     {
                         UserData.equipIdList[equipID.ToString()]++;
@@ -198,11 +198,11 @@ public class TankFactoryPanel : MonoBehaviour
                     //卸下装备
                     if (UserData.currentTank.id == current.id)
                     {
-                        UserData.currentTank.equipDict.Remove(sold.ToString());
+                        UserData.currentTank.equipDict.Remove(slot.ToString());
                     }
-                    if (UserData.tankDict[current.id.ToString()].equipDict.ContainsKey(sold.ToString()))
+                    if (UserData.tankDict[current.id.ToString()].equipDict.ContainsKey(slot.ToString()))
                     {
-                        UserData.tankDict[current.id.ToString()].equipDict.Remove(sold.ToString());
+                        UserData.tankDict[current.id.ToString()].equipDict.Remove(slot.ToString());
                     }
                     gamedataManager.SaveUserData($"user");
                 }
@@ -213,7 +213,7 @@ public class TankFactoryPanel : MonoBehaviour
             }
         });
         equip4.onClick.AddListener(() => {
-            sold = 4;
+            slot = 4;
             equip.SetActive(true);
             information.SetActive(false);
             if (current == null)
@@ -222,10 +222,10 @@ public class TankFactoryPanel : MonoBehaviour
             }
             if (UserData.tankDict.ContainsKey(current.id.ToString()))//如果有该坦克
             {
-                if (UserData.tankDict[current.id.ToString()].equipDict.ContainsKey(sold.ToString()))//如果该槽位有装备
+                if (UserData.tankDict[current.id.ToString()].equipDict.ContainsKey(slot.ToString()))//如果该槽位有装备
                 {
                     //将坦克装备放到装备背包中
-                    int equipID = UserData.tankDict[current.id.ToString()].equipDict[sold.ToString()];
+                    int equipID = UserData.tankDict[current.id.ToString()].equipDict[slot.ToString()];
                     if (UserData.equipIdList.ContainsKey(equipID.ToString()))
                     {
                         UserData.equipIdList[equipID.ToString()]++;
@@ -237,11 +237,11 @@ public class TankFactoryPanel : MonoBehaviour
                     //卸下装备
                     if (UserData.currentTank.id == current.id)
                     {
-                        UserData.currentTank.equipDict.Remove(sold.ToString());
+                        UserData.currentTank.equipDict.Remove(slot.ToString());
                     }
-                    if (UserData.tankDict[current.id.ToString()].equipDict.ContainsKey(sold.ToString()))
+                    if (UserData.tankDict[current.id.ToString()].equipDict.ContainsKey(slot.ToString()))
                     {
-                        UserData.tankDict[current.id.ToString()].equipDict.Remove(sold.ToString());
+                        UserData.tankDict[current.id.ToString()].equipDict.Remove(slot.ToString());
                     }
                     gamedataManager.SaveUserData($"user");
                 }
@@ -251,7 +251,7 @@ public class TankFactoryPanel : MonoBehaviour
             }
         });
         equip5.onClick.AddListener(() => {
-            sold = 5;
+            slot = 5;
             equip.SetActive(true);
             information.SetActive(false);
             if (current == null)
@@ -260,10 +260,10 @@ public class TankFactoryPanel : MonoBehaviour
             }
             if (UserData.tankDict.ContainsKey(current.id.ToString()))//如果有该坦克
             {
-                if (UserData.tankDict[current.id.ToString()].equipDict.ContainsKey(sold.ToString()))//如果该槽位有装备
+                if (UserData.tankDict[current.id.ToString()].equipDict.ContainsKey(slot.ToString()))//如果该槽位有装备
                 {
                     //将坦克装备放到装备背包中
-                    int equipID = UserData.tankDict[current.id.ToString()].equipDict[sold.ToString()];
+                    int equipID = UserData.tankDict[current.id.ToString()].equipDict[slot.ToString()];
                     if (UserData.equipIdList.ContainsKey(equipID.ToString()))
                     {
                         UserData.equipIdList[equipID.ToString()]++;
@@ -275,11 +275,11 @@ public class TankFactoryPanel : MonoBehaviour
                     //卸下装备
                     if (UserData.currentTank.id == current.id)
                     {
-                        UserData.currentTank.equipDict.Remove(sold.ToString());
+                        UserData.currentTank.equipDict.Remove(slot.ToString());
                     }
-                    if (UserData.tankDict[current.id.ToString()].equipDict.ContainsKey(sold.ToString()))
+                    if (UserData.tankDict[current.id.ToString()].equipDict.ContainsKey(slot.ToString()))
                     {
-                        UserData.tankDict[current.id.ToString()].equipDict.Remove(sold.ToString());
+                        UserData.tankDict[current.id.ToString()].equipDict.Remove(slot.ToString());
                     }
                     gamedataManager.SaveUserData($"user");
                 }
@@ -389,7 +389,7 @@ public class TankFactoryPanel : MonoBehaviour
 
         }
         //刷新装备界面
-        if (sold > 0)
+        if (slot > 0)
         {
             foreach (Transform item in equipContent.transform)
             {

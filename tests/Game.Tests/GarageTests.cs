@@ -150,9 +150,9 @@ namespace Game.Tests
             tank.unEquipList.Add(5);
             Garage.Refused(Garage.Bag(5), 2, "此坦克不支持安装此装备！");
             tank.unEquipList.Clear();
-            p.sold = 4;
+            p.slot = 4;
             Garage.Refused(Garage.Bag(5), 4, "此插槽不支持安装此装备！");
-            p.sold = 0;
+            p.slot = 0;
             Garage.Item(5).OnEquip();
             Assert.Equal("请先选择插槽", TestGame.Tip());
 

@@ -43,7 +43,7 @@ public class ArmsShopBtn : MonoBehaviour
     public void OnClick()
     {
         // Sends the clicked tank to the open ArmsShopPanel, which becomes the current selection.
-        ArmsShopPanel Armspanel = IO.panelManager.GetPanelInfo(PanelType.ArmsShopPanel).container.GetComponent<ArmsShopPanel>();
-        Armspanel.SelectTankData(data);
+        ArmsShopPanel armsPanel = IO.panelManager.GetPanelInfo(PanelType.ArmsShopPanel).container.GetComponent<ArmsShopPanel>();
+        armsPanel.SelectTankData(data);
     }
 }

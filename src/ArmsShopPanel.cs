@@ -20,7 +20,7 @@ public class ArmsShopPanel : MonoBehaviour
 
     public Text moneyText;
     public Text diamondText;
-    public Button addMoeny;
+    public Button addMoney;
     public Button addDiamond;
     public TankData current;
     public Text tankeNameText;
@@ -47,13 +47,13 @@ public class ArmsShopPanel : MonoBehaviour
         tankBuyBtn = GameUtil.GetChildComponent<Button>(buyPanel, "Tank", "Information", "TankBuyBtn");
         tankBuyBtn.onClick.AddListener(OnTankBuyBtn);
 
-        addMoeny = GameUtil.GetChildComponent<Button>(this.gameObject,"BG", "UP","Money","Button");
+        addMoney = GameUtil.GetChildComponent<Button>(this.gameObject,"BG", "UP","Money","Button");
         addDiamond = GameUtil.GetChildComponent<Button>(this.gameObject, "BG", "UP","Diamond","Button");
          diamondText = GameUtil.GetChildComponent<Text>(this.gameObject,"BG", "UP","Diamond","Text");
          moneyText = GameUtil.GetChildComponent<Text>(this.gameObject,"BG", "UP","Money", "Text");
         icon = GameUtil.GetChildComponent<Image>(this.gameObject, "BG", "BuyPanel","Icon");
 
-        addMoeny.onClick.AddListener(OnAddMoneyBtn);
+        addMoney.onClick.AddListener(OnAddMoneyBtn);
         addDiamond.onClick.AddListener(OnAddDiamondBtn);
 
     }

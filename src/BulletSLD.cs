@@ -44,14 +44,14 @@ public class BulletSLD : MonoBehaviour
     }
     
     private float time = 0;
-    private bool ok = false;
+    private bool landed = false;
 
     void Update()
     {               
-        if (ok)
+        if (landed)
             return;
 
-        // The shell lands once it drops below the target's height. ok stops the impact from
+        // The shell lands once it drops below the target's height. landed stops the impact from
         // running again in later frames.
         if (transform.position.y < this.target.y)
         {
@@ -61,7 +61,7 @@ public class BulletSLD : MonoBehaviour
             IO.audioManager.PlayAudio("dapao_fashe1", true, GetComponent<AudioSource>());
             Destroy(GetComponent<ParticleSystem>());
             Destroy(gameObject,3);
-            ok = true;
+            landed = true;
 
             if (playerTarget)
             {

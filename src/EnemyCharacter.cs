@@ -23,9 +23,9 @@ public class EnemyCharacter : CharacterBase<TankData>
     /// </summary>
     public float[] actionWeight = { 1000, 4000, 5000 };//万分比
     float lastActTime;//上一次行动的时间
-    public float actRestTme = 3;
-    float diatanceToPlayer;
-    float diatanceToInitial;
+    public float actRestTime = 3;
+    float distanceToPlayer;
+    float distanceToInitial;
     Quaternion targetRotation;
     bool is_Warned;
     bool is_Running;
@@ -37,7 +37,7 @@ public class EnemyCharacter : CharacterBase<TankData>
 
 
     EnemyStateText enemyStateText;
-    public GameObject attactRangeGo;
+    public GameObject attackRangeGo;
 
 
     List<Skill> skills;
@@ -121,7 +121,7 @@ public class EnemyCharacter : CharacterBase<TankData>
 
             }
         }
-        attactRangeGo = transform.Find("attackRange").gameObject;
+        attackRangeGo = transform.Find("attackRange").gameObject;
         // Requires the player for UserData.currentTank to be created before any enemy starts,
         // otherwise this throws.
         player = Hotfix.IO.characterManager.GetPlayer(UserData.currentTank.id).gameObject;
@@ -184,16 +184,16 @@ public class EnemyCharacter : CharacterBase<TankData>
         switch (currentState)
         {
             case MonsterState.STAND:
-                attactRangeGo.SetActive(false);
+                attackRangeGo.SetActive(false);
                 enemyStateText.SetState(currentState);
-                if (Time.time - lastActTime > actRestTme)
+                if (Time.time - lastActTime > actRestTime)
                 {
                     RandomAction();
                 }
                 EnemyDistanceCheck();
                 break;
             case MonsterState.CHECK:
-                attactRangeGo.SetActive(false);
+                attackRangeGo.SetActive(false);
                 enemyStateText.SetState(currentState);
                 if (Time.time - lastActTime > 1)
                 {
@@ -202,7 +202,7 @@ public class EnemyCharacter : CharacterBase<TankData>
                 EnemyDistanceCheck();
                 break;
             case MonsterState.WALK:
-                attactRangeGo.SetActive(false);
+                attackRangeGo.SetActive(false);
                 enemyStateText.SetState(currentState);
                 if (EnemyDistanceCheck())
                 {
@@ -224,8 +224,8 @@ public class EnemyCharacter : CharacterBase<TankData>
                 // once in it, nothing here leaves it.
                 break;
             case MonsterState.CHASE:
-                attactRangeGo.SetActive(true);
-                attactRangeGo.transform.localScale = new Vector3(attackRange * 2, attackRange * 2, 1);
+                attackRangeGo.SetActive(true);
+                attackRangeGo.transform.localScale = new Vector3(attackRange * 2, attackRange * 2, 1);
                 enemyStateText.SetState(currentState);
                 float dis = Vector3.Distance(player.transform.position, transform.position);
                 // Enemies flagged isChase never give up the chase on distance.
@@ -252,8 +252,8 @@ public class EnemyCharacter : CharacterBase<TankData>
                 }
                 break;
             case MonsterState.Attack:
-                attactRangeGo.SetActive(true);
-                attactRangeGo.transform.localScale = new Vector3(attackRange * 2, attackRange * 2, 1);
+                attackRangeGo.SetActive(true);
+                attackRangeGo.transform.localScale = new Vector3(attackRange * 2, attackRange * 2, 1);
                 enemyStateText.SetState(currentState);
                 float dis2 = Vector3.Distance(player.transform.position, transform.position);
 
@@ -345,14 +345,14 @@ public class EnemyCharacter : CharacterBase<TankData>
     {
         // Below attackRange, switch to Attack and return true so the caller skips its own timeout;
         // between attackRange and defendRadius, start chasing.
-        diatanceToPlayer = Vector3.Distance(player.transform.position, transform.position);
-        if (diatanceToPlayer < attackRange)
+        distanceToPlayer = Vector3.Distance(player.transform.position, transform.position);
+        if (distanceToPlayer < attackRange)
         {
             currentState = MonsterState.Attack;
             Debug.Log("Battle");
             return true;
         }
-        else if (diatanceToPlayer < defendRadius)
+        else if (distanceToPlayer < defendRadius)
         {
             FollowPlayer();
         }
@@ -363,14 +363,14 @@ public class EnemyCharacter : CharacterBase<TankData>
     /// </summary>
     void WarningCheck()
     {
-        diatanceToPlayer = Vector3.Distance(player.transform.position, transform.position);
-        if (diatanceToPlayer < defendRadius)
+        distanceToPlayer = Vector3.Distance(player.transform.position, transform.position);
+        if (distanceToPlayer < defendRadius)
         {
             is_Warned = false;
             currentState = MonsterState.CHASE;
         }
 
-        if (diatanceToPlayer > alertRadius)
+        if (distanceToPlayer > alertRadius)
         {
             is_Warned = false;
             RandomAction();
@@ -379,22 +379,22 @@ public class EnemyCharacter : CharacterBase<TankData>
     //巡逻状态下的怪物距离检查，检查与玩家是否距离小于防卫，攻击距离。转入对应状态
     void WanderRadiusCheck()
     {
-        diatanceToPlayer = Vector3.Distance(player.transform.position, transform.position);
-        diatanceToInitial = Vector3.Distance(transform.position, initialPosition);
-        if (diatanceToPlayer < attackRange)
+        distanceToPlayer = Vector3.Distance(player.transform.position, transform.position);
+        distanceToInitial = Vector3.Distance(transform.position, initialPosition);
+        if (distanceToPlayer < attackRange)
         {
             currentState = MonsterState.Attack;
             Debug.Log("Battle");
         }
-        else if (diatanceToPlayer < defendRadius)
+        else if (distanceToPlayer < defendRadius)
         {
             currentState = MonsterState.CHASE;
         }
-        else if (diatanceToPlayer < alertRadius)
+        else if (distanceToPlayer < alertRadius)
         {
             currentState = MonsterState.WARN;
         }
-        if (diatanceToInitial > wanderRadius)
+        if (distanceToInitial > wanderRadius)
         {
             targetRotation = Quaternion.LookRotation(initialPosition - transform.position, Vector3.up);
         }
@@ -403,17 +403,17 @@ public class EnemyCharacter : CharacterBase<TankData>
     //攻击范围内的怪物距离检查，检查与玩家是否距离小于防卫，攻击距离大于防卫小于警戒 转入追逐状态，大于警戒则转入警戒状态
     void AttackRadiusCheck()
     {
-        diatanceToPlayer = Vector3.Distance(player.transform.position, transform.position);
-        diatanceToInitial = Vector3.Distance(transform.position, initialPosition);
-        if (diatanceToPlayer < attackRange)
+        distanceToPlayer = Vector3.Distance(player.transform.position, transform.position);
+        distanceToInitial = Vector3.Distance(transform.position, initialPosition);
+        if (distanceToPlayer < attackRange)
         {
             currentState = MonsterState.Attack;
         }
-        else if (diatanceToPlayer < defendRadius)
+        else if (distanceToPlayer < defendRadius)
         {
             currentState = MonsterState.CHASE;
         }
-        else if (diatanceToPlayer < alertRadius)
+        else if (distanceToPlayer < alertRadius)
         {
             currentState = MonsterState.WARN;
         }
@@ -422,13 +422,13 @@ public class EnemyCharacter : CharacterBase<TankData>
     //追击状态下的怪物距离检查，检查与玩家是否距离小于攻击距离。怪物离初始坐标大于 追惊坐标转入返回，转入对应状态
     void ChaseRadiusCheck()
     {
-        diatanceToPlayer = Vector3.Distance(player.transform.position, transform.position);
-        diatanceToInitial = Vector3.Distance(transform.position, initialPosition);
-        if (diatanceToPlayer < attackRange)
+        distanceToPlayer = Vector3.Distance(player.transform.position, transform.position);
+        distanceToInitial = Vector3.Distance(transform.position, initialPosition);
+        if (distanceToPlayer < attackRange)
         {
             currentState = MonsterState.Attack;
         }
-        if (diatanceToInitial > chaseRadius || diatanceToPlayer > alertRadius)
+        if (distanceToInitial > chaseRadius || distanceToPlayer > alertRadius)
         {
             currentState = MonsterState.RETURN;
         }
@@ -436,8 +436,8 @@ public class EnemyCharacter : CharacterBase<TankData>
     //返回状态下的怪物坐标检查，离初始坐标小于0.5转入休息
     void ReturnCheck()
     {
-        diatanceToInitial = Vector3.Distance(transform.position, initialPosition);
-        if (diatanceToInitial < 0.5f)
+        distanceToInitial = Vector3.Distance(transform.position, initialPosition);
+        if (distanceToInitial < 0.5f)
         {
             is_Running = false;
             RandomAction();

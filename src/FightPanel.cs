@@ -38,7 +38,7 @@ public class FightPanel : MonoBehaviour
 
     private int tankId;
     private int pointId;
-    public Button mimiMapButton;
+    public Button miniMapButton;
     public Button setBtn;
     
     private void Awake()
@@ -47,8 +47,8 @@ public class FightPanel : MonoBehaviour
         // tank is destroyed.
         Model.IO.assetManager.LoadGameObject("tanke_baozha", false, true, AssetType.Prefab_Effect).SetActive(false);
         joystack = GameUtil.AddChildComponent<Joystack>(gameObject, "Joy");
-        mimiMapButton = GameUtil.GetChildComponent<Button>(gameObject, "miniMapButton");
-        mimiMapButton.onClick.AddListener(() =>
+        miniMapButton = GameUtil.GetChildComponent<Button>(gameObject, "miniMapButton");
+        miniMapButton.onClick.AddListener(() =>
         {
             Hotfix.IO.panelManager.OpenPanel(PanelType.MiniMapPanel);
         });

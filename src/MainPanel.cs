@@ -14,7 +14,7 @@ public class MainPanel : MonoBehaviour
     public Text taskText;
     public Text moneyText;
     public Text levelText;
-    public Button addMoeny;
+    public Button addMoney;
     public Button addDiamond;
     public Text diamondText;
     public Button adBtn;
@@ -82,11 +82,11 @@ public class MainPanel : MonoBehaviour
         points[3] = GameUtil.GetChildComponent<Button>(level1, "point4");
         points[4] = GameUtil.GetChildComponent<Button>(level1, "point5");
         points[5] = GameUtil.GetChildComponent<Button>(level1, "point6");
-        addMoeny = GameUtil.GetChildComponent<Button>(gameObject, "BG", "UP", "Money", "Button");
+        addMoney = GameUtil.GetChildComponent<Button>(gameObject, "BG", "UP", "Money", "Button");
         addDiamond = GameUtil.GetChildComponent<Button>(gameObject, "BG", "UP", "Diamond", "Button");
         diamondText = GameUtil.GetChildComponent<Text>(gameObject, "BG", "UP", "Diamond", "Text");
         moneyText = GameUtil.GetChildComponent<Text>(gameObject, "BG", "UP", "Money", "Text");
-        addMoeny.onClick.AddListener(OnAddMoneyBtn);
+        addMoney.onClick.AddListener(OnAddMoneyBtn);
         addDiamond.onClick.AddListener(OnAddDiamondBtn);
         points[0].onClick.AddListener(On1Btn);
         points[1].onClick.AddListener(On2Btn);

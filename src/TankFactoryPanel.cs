@@ -28,12 +28,12 @@ public class TankFactoryPanel : MonoBehaviour
     public Button backBtn;//退出按钮
     public Text moneyText;//钱
     public Text diamondText;//钻石
-    public Button addMoeny;//加钱
+    public Button addMoney;//加钱
     public Button addDiamond;//加钻石
     public Image icon;//坦克图标
     public Transform content;//坦克预制体父物体
     public Button upBtn;//升级按钮
-    public Button realyBtn;//出战按钮
+    public Button readyBtn;//出战按钮
     public Button equip1;//第1个装备
     public Button equip2;//第2个装备
     public Button equip3;//第3个装备
@@ -59,11 +59,11 @@ public class TankFactoryPanel : MonoBehaviour
         equipBtn = GameUtil.GetChildComponent<Button>(gameObject, "BG", "EquipBtn");
         backBtn = GameUtil.GetChildComponent<Button>(gameObject, "BG", "UP", "BackBtn");
         backBtn.onClick.AddListener(OnHidePanel);
-        addMoeny = GameUtil.GetChildComponent<Button>(gameObject, "BG", "UP", "Money", "Button");
+        addMoney = GameUtil.GetChildComponent<Button>(gameObject, "BG", "UP", "Money", "Button");
         addDiamond = GameUtil.GetChildComponent<Button>(gameObject, "BG", "UP", "Diamond", "Button");
         diamondText = GameUtil.GetChildComponent<Text>(gameObject, "BG", "UP", "Diamond", "Text");
         moneyText = GameUtil.GetChildComponent<Text>(gameObject, "BG", "UP", "Money", "Text");
-        addMoeny.onClick.AddListener(OnAddMoneyBtn);
+        addMoney.onClick.AddListener(OnAddMoneyBtn);
         addDiamond.onClick.AddListener(OnAddDiamondBtn);
         informationBtn.onClick.AddListener(OnInformationBtn);
         equipBtn.onClick.AddListener(OnEquipBtn);

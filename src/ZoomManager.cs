@@ -99,23 +99,22 @@ public class ZoomManager : MonoBehaviour
     /// </summary>
     public void PCtest()
     {
-        int  i= 0;
-        bool d = false;
+        bool zoomed = false;
         //仅供PC模拟测试使用
         if (Input.GetKeyDown(KeyCode.DownArrow))//地图放大
         {
             double zl = Hotfix.IO.mapController.GetZoomLevel() - 0.1f;
             Hotfix.IO.mapController.SetZoomLevel(zl);
-            d = true;
+            zoomed = true;
         }
         if (Input.GetKeyDown(KeyCode.UpArrow))//地图缩小
         {
             double zl = Hotfix.IO.mapController.GetZoomLevel() + 0.1f;
             Hotfix.IO.mapController.SetZoomLevel(zl);
-            d = true;
+            zoomed = true;
         }
 
-        if ((i + (d ? 1 : 0)) != 0)//PC端没有角度变化
+        if (zoomed)//PC端没有角度变化
         {
             Hotfix.IO.mapController.DidRender();
         }

@@ -81,8 +81,7 @@ public class FightPanel : MonoBehaviour
         });
 
         defendBack = transform.Find("DefendBack").gameObject;
-        Transform tempTransform = defendBack.transform.Find("Text");
-        defendTime = tempTransform.GetComponent<Text>();
+        defendTime = defendBack.transform.Find("Text").GetComponent<Text>();
 
         defendBack.SetActive(false);
         // GameObject.Find returns null when the scene has no "Hostage" object, and CountStar reads
@@ -145,7 +144,7 @@ public class FightPanel : MonoBehaviour
             }
             
         }
-        var infoPanel = (Info)Hotfix.IO.panelManager.OpenPanel(PanelType.SkillPanel);
+        var infoPanel = Hotfix.IO.panelManager.OpenPanel(PanelType.SkillPanel);
         infoPanel.container.GetComponent<SkillPanel>().InitPanel();
 
 
@@ -318,7 +317,7 @@ public class FightPanel : MonoBehaviour
         // show the failure panel.
         CancelInvoke();
         CountStar();
-        var win = (Info)Hotfix.IO.panelManager.OpenPanel(PanelType.TaskPanel);
+        var win = Hotfix.IO.panelManager.OpenPanel(PanelType.TaskPanel);
         win.container.GetComponent<TaskPanel>().InitPanel(true ,starList, textList);
     }
 
@@ -416,7 +415,7 @@ public class FightPanel : MonoBehaviour
             if (guanka.timeS - guankaTime <= 0)
             {
                 CancelInvoke();
-                var info = (Info)Hotfix.IO.panelManager.OpenPanel(PanelType.TaskPanel);
+                var info = Hotfix.IO.panelManager.OpenPanel(PanelType.TaskPanel);
                 info.container.GetComponent<TaskPanel>().InitPanel(false, null, null);
                 return;
             }

@@ -68,7 +68,7 @@ public class Follow : MonoBehaviour
     public void InitRefresh()
     {
         // Cast to float; integer division would give 0 for any health below full.
-        slider.value = (float)character.data.currentHP / (float)character.data.hp;
+        slider.value = (float)character.data.currentHP / character.data.hp;
         if (character.tag == "Enemy")
         {
             slider.gameObject.transform.Find("Fill Area/Fill").GetComponent<Image>().color = Color.red;
@@ -82,7 +82,7 @@ public class Follow : MonoBehaviour
     public void Set(GameObject p, int hp, int max)
     {
         target = p;
-        slider.value = (float)hp / (float)max;
+        slider.value = (float)hp / max;
         slider.gameObject.transform.Find("Fill Area/Fill").GetComponent<Image>().color = Color.red;
     }
 }

@@ -106,8 +106,7 @@ public class Joystack : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
         {
             // Clamp the knob to the maxDistance ring: at 300 units out with max 150, the offset is
             // halved.
-            Vector3 vector = origin + (joy.localPosition - origin) * this.maxDistance / this.currentDistance;
-            joy.localPosition = vector;
+            joy.localPosition = origin + (joy.localPosition - origin) * this.maxDistance / this.currentDistance;
             this.currentDistance = this.maxDistance;
         }
         if (Vector3.Distance(joy.localPosition, origin) > activeMoveDistance)
@@ -117,7 +116,7 @@ public class Joystack : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
             this.normalized = new Vector3(this.normalized.x, 0f, this.normalized.y);
 
             //获取角度
-            this.angle = Mathf.Atan2(this.normalized.x, this.normalized.z) * 57.29578f;
+            this.angle = Mathf.Atan2(this.normalized.x, this.normalized.z) * Mathf.Rad2Deg;
         }
         else
         {

@@ -115,7 +115,7 @@ public class LogUI : MonoBehaviour {
 	}
 
 	public void Add(string s){
-		GameObject logGo = (GameObject)Instantiate (logPrefab, Vector3.zero, Quaternion.identity);
+		GameObject logGo = Instantiate (logPrefab, Vector3.zero, Quaternion.identity);
 		// Parenting keeps the world transform, so scale and z are reset afterwards.
 		logGo.transform.parent = content.transform;
 		logGo.transform.localScale = Vector3.one;
@@ -124,7 +124,7 @@ public class LogUI : MonoBehaviour {
 	}
 
 	public void AddError(string s){
-		GameObject logGo = (GameObject)Instantiate (logPrefab, Vector3.zero, Quaternion.identity);
+		GameObject logGo = Instantiate (logPrefab, Vector3.zero, Quaternion.identity);
 		logGo.transform.parent = errorContent.transform;
 		logGo.transform.localScale = Vector3.one;
 		logGo.transform.localPosition = new Vector3 (logGo.transform.localPosition.x, logGo.transform.localPosition.y, 0);

@@ -171,7 +171,7 @@ public class MainPanel : MonoBehaviour
                             // keys in equipIdList.
                             int r = UnityEngine.Random.Range(1, 8);
                             UserData.equipIdList[r + ""] += 1;
-                            Info info = (Info)Hotfix.IO.panelManager.OpenPanel(PanelType.NewEquipPanel);
+                            Info info = Hotfix.IO.panelManager.OpenPanel(PanelType.NewEquipPanel);
                             info.container.GetComponent<NewEquipPanel>().InitPanel(r);
                             Hotfix.IO.gamedataManager.SaveUserData("user");
                             

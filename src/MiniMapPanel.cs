@@ -22,7 +22,7 @@ public class MiniMapPanel : MonoBehaviour
         });
         // Needs the player tank to exist, so this panel only works during a fight.
         player = Hotfix.IO.characterManager.GetPlayer(UserData.currentTank.id).transform;
-        miniMapCamera = Instantiate(Resources.Load<Camera>("UI/MiniMapCamera")) as Camera;
+        miniMapCamera = Instantiate(Resources.Load<Camera>("UI/MiniMapCamera"));
         miniMapCamera.transform.SetParent(player.parent);
         miniMapCamera.transform.localScale = Vector3.one;
         miniMapCamera.transform.position = new Vector3(player.position.x, 0, player.position.z);

@@ -59,7 +59,7 @@ public class SkillArea : MonoBehaviour
     /// <summary>
     /// The cannon shell's direction, with angle the random yaw spread it gets.
     /// </summary>
-    public Vector3 Test(out float angle)
+    public Vector3 GetBailiDir(out float angle)
     {
         angle = Random.Range(-spread, spread);
         return Quaternion.Euler(0, angle, 0) * GetCubeDir();

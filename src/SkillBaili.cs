@@ -15,8 +15,8 @@ public class SkillBaili : MonoBehaviour
 
     void Start()
     {
-        turret = GameUtil.GetChildGameObject(gameObject, $"1(Clone)");
-        turretS = GameUtil.GetChildGameObject(gameObject, $"1(Clone)", "Attack");
+        turret = GameUtil.GetChildGameObject(gameObject, "1(Clone)");
+        turretS = GameUtil.GetChildGameObject(gameObject, "1(Clone)", "Attack");
     }
 
     void Update()

@@ -100,7 +100,7 @@ public class SkillButton : MonoBehaviour
             //百里
             case SkillType.Baili:
                 // The out angle is passed to Fire as the yaw spread offset.
-                Vector3 vec = skillArea.Test(out float angle);
+                Vector3 vec = skillArea.GetBailiDir(out float angle);
                 // Team 1 marks the shell as fired by the player.
                 player.GetComponent<SkillBaili>().Fire(vec, angle, player.data.attack + skill.damage, 1);
                 break;

@@ -24,7 +24,6 @@ public class SkillSLD : MonoBehaviour
         // Fixed launch height 3.8 regardless of tank height.
         go.transform.position = new Vector3(transform.position.x,3.8f,transform.position.z);
         go.transform.localScale = new Vector3(2f, 2f, 2f);
-        var b = go.AddComponent<BulletSLD>();
-        b.init(target, damage, playerTarget );
+        go.AddComponent<BulletSLD>().init(target, damage, playerTarget);
     }
 }

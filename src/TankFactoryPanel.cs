@@ -122,7 +122,7 @@ public class TankFactoryPanel : MonoBehaviour
                     }
                     // Saved before the refresh, so the bag and slot change are stored even if
                     // redrawing fails.
-                    gamedataManager.SaveUserData($"user");
+                    gamedataManager.SaveUserData("user");
                 }
 
 
@@ -163,7 +163,7 @@ public class TankFactoryPanel : MonoBehaviour
                     {
                         UserData.tankDict[current.id.ToString()].equipDict.Remove(slot.ToString());
                     }
-                    gamedataManager.SaveUserData($"user");
+                    gamedataManager.SaveUserData("user");
                 }
 
 
@@ -204,7 +204,7 @@ public class TankFactoryPanel : MonoBehaviour
                     {
                         UserData.tankDict[current.id.ToString()].equipDict.Remove(slot.ToString());
                     }
-                    gamedataManager.SaveUserData($"user");
+                    gamedataManager.SaveUserData("user");
                 }
 
                 //刷新显示加成
@@ -243,7 +243,7 @@ public class TankFactoryPanel : MonoBehaviour
                     {
                         UserData.tankDict[current.id.ToString()].equipDict.Remove(slot.ToString());
                     }
-                    gamedataManager.SaveUserData($"user");
+                    gamedataManager.SaveUserData("user");
                 }
                 //刷新显示加成
                 InitRefresh();
@@ -281,7 +281,7 @@ public class TankFactoryPanel : MonoBehaviour
                     {
                         UserData.tankDict[current.id.ToString()].equipDict.Remove(slot.ToString());
                     }
-                    gamedataManager.SaveUserData($"user");
+                    gamedataManager.SaveUserData("user");
                 }
 
 
@@ -342,11 +342,11 @@ public class TankFactoryPanel : MonoBehaviour
             tankEquipBtn.InitBtn(data, item.Value);
         }
         //刷新装备槽背景
-        GameUtil.SetBackground($"+", equip1.transform.Find("Image").GetComponent<Image>(), AssetType.Image);
-        GameUtil.SetBackground($"+", equip2.transform.Find("Image").GetComponent<Image>(), AssetType.Image);
-        GameUtil.SetBackground($"+", equip3.transform.Find("Image").GetComponent<Image>(), AssetType.Image);
-        GameUtil.SetBackground($"+", equip4.transform.Find("Image").GetComponent<Image>(), AssetType.Image);
-        GameUtil.SetBackground($"+", equip5.transform.Find("Image").GetComponent<Image>(), AssetType.Image);
+        GameUtil.SetBackground("+", equip1.transform.Find("Image").GetComponent<Image>(), AssetType.Image);
+        GameUtil.SetBackground("+", equip2.transform.Find("Image").GetComponent<Image>(), AssetType.Image);
+        GameUtil.SetBackground("+", equip3.transform.Find("Image").GetComponent<Image>(), AssetType.Image);
+        GameUtil.SetBackground("+", equip4.transform.Find("Image").GetComponent<Image>(), AssetType.Image);
+        GameUtil.SetBackground("+", equip5.transform.Find("Image").GetComponent<Image>(), AssetType.Image);
         if (current == null)
         {
             return;
@@ -476,7 +476,7 @@ public class TankFactoryPanel : MonoBehaviour
             UserData.currentTank = current;
 
             //保存
-            gamedataManager.SaveUserData($"user");
+            gamedataManager.SaveUserData("user");
             InitRefresh();
         }
         else

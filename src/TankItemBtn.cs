@@ -49,7 +49,7 @@ public class TankItemBtn : MonoBehaviour
             // The deployed marker wins over the selected one and ends the method early.
             if (UserData.currentTank.id == data.id)
             {
-                GameUtil.SetBackground($"出战中图标", select, AssetType.Image);
+                GameUtil.SetBackground("出战中图标", select, AssetType.Image);
                 return;
             }
         }
@@ -60,11 +60,11 @@ public class TankItemBtn : MonoBehaviour
         //如果当前选中，亮一下
         if (data.id == tankFactoryPanel.current.id)
         {
-            GameUtil.SetBackground($"亮星星", select, AssetType.Image);
+            GameUtil.SetBackground("亮星星", select, AssetType.Image);
         }
         else
         {
-            GameUtil.SetBackground($"灰星星", select, AssetType.Image);
+            GameUtil.SetBackground("灰星星", select, AssetType.Image);
         }
     }
     /// <summary>

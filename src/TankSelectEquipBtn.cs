@@ -25,7 +25,7 @@ public class TankSelectEquipBtn : MonoBehaviour,IPointerDownHandler,IPointerUpHa
         Vector2 local;
         // Starts under the mouse, in the local space of the gui canvas; passing a null camera
         // assumes an overlay canvas.
-        RectTransformUtility.ScreenPointToLocalPointInRectangle(gui.transform as RectTransform, (Vector2)Input.mousePosition, null, out local);
+        RectTransformUtility.ScreenPointToLocalPointInRectangle(gui.transform as RectTransform, Input.mousePosition, null, out local);
         (transform as RectTransform).localPosition = local;
         GameUtil.SetBackground($"{data.id}", icon, AssetType.Image);
     }

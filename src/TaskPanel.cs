@@ -65,7 +65,7 @@ public class TaskPanel : MonoBehaviour
                 UserData.levelMax++;
                 if (UserData.levelMax >= 6)UserData.levelMax = 6;
             }
-            gamedataManager.SaveUserData($"user");
+            gamedataManager.SaveUserData("user");
             for (int i = 0; i < 3; i++)
             {
                 grayStar[i].SetActive(!starList[i]);

@@ -201,7 +201,7 @@ namespace Game.Tests
             Runtime.Up();
 
             Runtime.Down(Joys + "S1", 0, 100);
-            Vector3 dir = cannon.Test(out float spread);
+            Vector3 dir = cannon.GetBailiDir(out float spread);
             Assert.InRange(spread, -3f, 3f);
             AssertNear(Quaternion.Euler(0, spread, 0) * Vector3.right, dir);
             Runtime.Up();

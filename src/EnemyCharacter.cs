@@ -127,7 +127,7 @@ public class EnemyCharacter : CharacterBase<TankData>
         player = Hotfix.IO.characterManager.GetPlayer(UserData.currentTank.id).gameObject;
         enemyStateText = transform.Find("Canvas").gameObject.AddComponent<EnemyStateText>();
         enemyStateText.player = player.transform;
-        initialPosition = gameObject.GetComponent<Transform>().position;
+        initialPosition = transform.position;
         //确保防卫半径，惊醒半径，攻击距离关系
         defendRadius = Mathf.Min(alertRadius, defendRadius);
         attackRange = Mathf.Min(defendRadius, attackRange);
